@@ -1,0 +1,1617 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace App.Enemies
+{
+class StageController : StateMachine
+{
+ public const int PhaseIdle = 0;
+ public const int PhaseIntro = 1;
+ public const int PhaseZoneOne = 2;
+ public const int PhaseZoneTwo = 3;
+ public const int PhaseZoneThree = 4;
+ public const int PhaseZoneFour = 5;
+ public const int PhaseBoss = 6;
+ public const int PhaseClear = 7;
+ bool isBossStage = false;
+ int frameCounter = 0;
+ private int clearDelay = 120;
+ private int exitDelay = 600;
+ private SlidingSign sign = new SlidingSign();
+ GameObject signObject;
+ GameObject fadeObject;
+ private ScreenFade fade = new ScreenFade();
+ GameObject shadowObject;
+ private PlayerController player = new PlayerController();
+ private List<OrbController> orbs = new List<OrbController>();
+ GameObject orbObject;
+ private List<PigEnemy> pigs = new List<PigEnemy>();
+ GameObject pigObject;
+ private List<BirdEnemy> birds = new List<BirdEnemy>();
+ GameObject birdObject;
+ private List<BossEnemy> bosses = new List<BossEnemy>();
+ GameObject bossObject;
+ private List<SparkleSpawner> sparkles = new List<SparkleSpawner>();
+ GameObject sparkleObject;
+ private List<PuffSpawner> puffs = new List<PuffSpawner>();
+ GameObject puffObject;
+ private List<ShardSpawner> shards = new List<ShardSpawner>();
+ GameObject shardObject;
+ private List<SparkSpawner> sparks = new List<SparkSpawner>();
+ GameObject sparkObject;
+ private List<SmokeSpawner> smokes = new List<SmokeSpawner>();
+ GameObject smokeObject;
+ private BackgroundManager background = new BackgroundManager();
+ GameObject mapNearObject;
+ GameObject mapFarObject;
+ private CameraPath cameraPath = new CameraPath();
+ private List<SlidingHazard> hazards = new List<SlidingHazard>();
+ GameObject hazardObject;
+ int gateCount = 0;
+ GameObject hitObject;
+
+ public AudioSource bgmMain;
+ public AudioSource bgmSecond;
+ public AudioSource bgmBoss;
+ public AudioSource seClear;
+ public AudioSource seGate;
+ public AudioSource sePlayerBomb;
+ public AudioSource seTankBomb;
+ public AudioSource seTurretBomb;
+ public AudioSource sePlayerShot;
+ public AudioSource seTargetHit;
+
+
+
+
+  public void UpdateFrame()
+  {
+   // The camera is looked up by name each frame; a scene without "Main Camera" makes this fail.
+   GameObject mainCamera= GameObject.Find("Main Camera");
+   // The camera follows the player's current position, so this runs after the logic tick has moved
+   // the player.
+   cameraPath.PositionCamera(mainCamera, player.GetPosition());
+   fade.Apply();
+   for (int i = 0; i < hazards.Count; i ++)
+    {
+     hazards[i].UpdateTransform();
+    }
+   sign.ApplyTransform();
+   background.DrawTiles();
+      player.ApplyTransform();
+
+       for (int i = 0; i < orbs.Count; i ++)
+       {
+        orbs[i].ApplyTransform();
+       }
+
+       for (int i = 0; i < pigs.Count; i ++)
+       {
+        pigs[i].ApplyTransforms();
+       }
+
+       for (int i = 0; i < birds.Count; i ++)
+       {
+        birds[i].ApplyTransforms();
+       }
+
+       for (int i = 0; i < bosses.Count; i ++)
+       {
+        bosses[i].ApplyTransforms();
+       }
+
+       for (int i = 0; i < sparkles.Count; i ++)
+       {
+        sparkles[i].Render();
+       }
+
+       for (int i = 0; i < puffs.Count; i ++)
+       {
+        puffs[i].Render();
+       }
+
+       for (int i = 0; i < shards.Count; i ++)
+       {
+        // Shards and sparks get the camera position when drawn; the other effects do not take it.
+        shards[i].Render(mainCamera.transform.position);
+       }
+
+       for (int i = 0; i < sparks.Count; i ++)
+       {
+        sparks[i].Render(mainCamera.transform.position);
+       }
+
+       for (int i = 0; i < smokes.Count; i ++)
+       {
+        smokes[i].Render();
+       }
+
+  }
+
+
+
+
+  private void UpdateEnemyTriggers()
+  {
+ for (int i = 0; i < pigs.Count; i ++)
+  {
+   PigEnemy pig = pigs[i];
+   Vector3 offset = pig.GetPosition() - player.GetPosition();
+   offset.y = 0.0f;
+   float distance = offset.magnitude;
+   
+   // Pig state 4 reaches state 5 at detect range and state 1 reaches state 2 at chase range;
+   // distance is measured on the ground plane only, with y zeroed.
+   if (distance < pig.GetDetectRange() && pig.GetState() == 4)
+    {
+     pig.SetState(5);
+     pig.UpdateStateFall();
+    }
+
+   if (distance < pig.GetChaseRange() && pig.GetState() == 1)
+    {
+     pig.SetState(2);
+     pig.UpdateStateAttack();
+    }
+  }
+
+
+ for (int i = 0; i < birds.Count; i ++)
+  {
+   BirdEnemy bird = birds[i];
+   Vector3 offset = bird.GetPosition() - player.GetPosition();
+   offset.y = 0.0f;
+   float distance = offset.magnitude;
+   
+   // Both checks run in the same pass, so a bird in state 1 within both ranges can move to state 2
+   // and then to state 3 in one frame.
+   if (distance < bird.GetDetectRange() && bird.GetState() == 1)
+    {
+     bird.SetState(2);
+     bird.UpdateStateAttack();
+    }
+
+   if (distance < bird.GetChaseRange() && bird.GetState() == 2)
+    {
+     bird.SetState(3);
+     bird.UpdateStateHit();
+    }
+  }
+
+
+ for (int i = 0; i < bosses.Count; i ++)
+  {
+   BossEnemy boss = bosses[i];
+   // The offset here points from boss to player, the opposite of the pig and bird loops, because
+   // it is used as the boss's new forward direction.
+   Vector3 offset = player.GetPosition() - boss.GetPosition();
+   offset.y = 0.0f;
+   float distance = offset.magnitude;
+   
+   // When GetLowHealth is nonzero the boss no longer charges by range; from state 11 it slams at
+   // the player's current position.
+   if (boss.GetLowHealth() == 0)
+    {
+     if (distance < boss.GetChaseRange())
+      {
+       if (boss.GetState() == 1 || boss.GetState() == 11)
+        {
+         boss.SetForward(Vector3.Normalize(offset));
+         boss.SetState(2);
+         boss.UpdateStateCharge();
+        }
+      }
+     else
+      {
+       if (boss.GetState() == 11)
+        {
+         boss.SetForward(Vector3.Normalize(offset));
+         boss.SetState(1);
+         boss.UpdateStateRise();
+        }
+
+       if (boss.GetState() == 1)
+        {
+         boss.SetForward(Vector3.Normalize(offset));
+        }
+      }
+    }
+   else
+    {
+     if (boss.GetState() == 11)
+      {
+       boss.SetSlamTarget(player.GetPosition());
+       boss.SetState(5);
+       boss.UpdateStateSlam();
+      }
+    }
+  }
+  
+  }
+
+
+
+
+  private void CheckOrbHits(InputReader input)
+  {
+ for (int i = 0; i < orbs.Count; i ++)
+  {
+    OrbController orb = orbs[i];
+
+    if (orb.GetState() == 1)
+     {
+      for (int j = 0; j < pigs.Count; j ++)
+       {
+        if (pigs[j].GetState() == 1 || pigs[j].GetState() == 2 || pigs[j].GetState() == 4 || pigs[j].GetState() == 5)
+         {
+          Vector3 offset = pigs[j].GetEffectPosition() - orb.GetOrbPosition();
+          float distance = offset.magnitude;
+
+          if (distance < orb.GetMarkerSize() + pigs[j].GetEffectOffsetY())
+           {
+        // When the centres coincide the offset cannot be normalized, so the orb's own direction
+        // gives the knockback instead.
+        if (distance > 0.0f)
+        {
+         pigs[j].SetTargetDirection(Vector3.Normalize(offset));
+        }
+        else
+        {
+         pigs[j].SetTargetDirection(orb.GetDirection());
+        }
+
+            // The orb is made idle on its first hit, but the loops keep checking it for this frame
+            // because they do not break.
+            orb.SetState(0);
+            orb.StateIdle();
+            pigs[j].SetState(3);
+            pigs[j].UpdateStateHit();
+
+            SparkSpawner spark = new SparkSpawner();
+            spark.SetOrigin(orb.GetPosition());
+            spark.Initialize(sparkObject);
+            sparks.Add(spark);
+            seTargetHit.Play();
+           }
+         }
+       }
+
+
+         for (int j = 0; j < birds.Count; j ++)
+       {
+        if (birds[j].GetState() == 2 || birds[j].GetState() == 3)
+         {
+          Vector3 offset = birds[j].GetEffectPosition() - orb.GetOrbPosition();
+          float distance = offset.magnitude;
+
+          if (distance < orb.GetMarkerSize() + birds[j].GetEffectOffsetY())
+           {
+        if (distance > 0.0f)
+        {
+         birds[j].SetTargetDirection(Vector3.Normalize(offset));
+        }
+        else
+        {
+         birds[j].SetTargetDirection(orb.GetDirection());
+        }
+
+            orb.SetState(0);
+            orb.StateIdle();
+            birds[j].SetState(4);
+            birds[j].UpdateStateNeru();
+
+            SparkSpawner spark = new SparkSpawner();
+            spark.SetOrigin(orb.GetPosition());
+            spark.Initialize(sparkObject);
+            sparks.Add(spark);
+            seTargetHit.Play();
+           }
+         }
+       }
+
+
+         for (int j = 0; j < bosses.Count; j ++)
+       {
+        if (bosses[j].GetState() == 1 || bosses[j].GetState() == 2 || bosses[j].GetState() == 5 || bosses[j].GetState() == 6 || bosses[j].GetState() == 7 || bosses[j].GetState() == 8 || bosses[j].GetState() == 11)
+         {
+          Vector3 offset = bosses[j].GetEffectPosition() - orb.GetOrbPosition();
+          float distance = offset.magnitude;
+
+          if (distance < orb.GetMarkerSize() + bosses[j].GetEffectOffsetY())
+           {
+        if (distance > 0.0f)
+        {
+         bosses[j].SetTargetDirection(Vector3.Normalize(offset));
+        }
+        else
+        {
+         bosses[j].SetTargetDirection(orb.GetDirection());
+        }
+
+            orb.SetState(0);
+            orb.StateIdle();
+            bosses[j].SetState(3);
+            bosses[j].UpdateStateFall();
+
+            SparkSpawner spark = new SparkSpawner();
+            spark.SetOrigin(orb.GetPosition());
+            spark.Initialize(sparkObject);
+            sparks.Add(spark);
+            seTargetHit.Play();
+           }
+         }
+       }
+      }
+    }
+  }
+
+
+
+  private void CheckPlayerHits(InputReader input)
+  {
+ // Only player states 1 to 3 can be hurt; state 5 set on a hit keeps later overlaps from hurting
+ // again until the player leaves it.
+ if (player.GetState() == 1 || player.GetState() == 2 || player.GetState() == 3)
+  {
+   for (int i = 0; i < pigs.Count; i ++)
+    {
+     if (pigs[i].GetState() == 2)
+      {
+       Vector3 offset = player.GetMarkerPosition() - pigs[i].GetEffectPosition();
+       float distance = offset.magnitude;
+
+       if (distance < player.GetMarkerSize() + pigs[i].GetEffectOffsetY())
+        {
+        // A zero offset cannot be normalized, so the enemy's forward direction is used to push the
+        // player back.
+        if (distance > 0.0f)
+        {
+         player.SetAttackDirection(Vector3.Normalize(offset));
+        }
+        else
+        {
+         player.SetAttackDirection(pigs[i].GetForward());
+        }
+      
+         player.SetState(5);
+         player.StateHurt(input);
+
+              ShardSpawner shard = new ShardSpawner();
+              shard.SetOrigin(player.GetPosition());
+              shard.Initialize(shardObject);
+              shards.Add(shard);
+        }
+      }
+    }
+
+
+      for (int i = 0; i < birds.Count; i ++)
+    {
+     if (birds[i].GetState() == 3)
+      {
+       Vector3 offset = player.GetMarkerPosition() - birds[i].GetEffectPosition();
+       float distance = offset.magnitude;
+
+       if (distance < player.GetMarkerSize() + birds[i].GetEffectOffsetY())
+        {
+        if (distance > 0.0f)
+        {
+         player.SetAttackDirection(Vector3.Normalize(offset));
+        }
+        else
+        {
+         player.SetAttackDirection(birds[i].GetForward());
+        }
+      
+         player.SetState(5);
+         player.StateHurt(input);
+
+              ShardSpawner shard = new ShardSpawner();
+              shard.SetOrigin(player.GetPosition());
+              shard.Initialize(shardObject);
+              shards.Add(shard);
+        }
+      }
+    }
+
+
+      for (int i = 0; i < bosses.Count; i ++)
+    {
+     if (bosses[i].GetState() == 2 || bosses[i].GetState() == 6 || bosses[i].GetState() == 7 || bosses[i].GetState() == 8)
+      {
+       Vector3 offset = player.GetMarkerPosition() - bosses[i].GetEffectPosition();
+       float distance = offset.magnitude;
+
+       if (distance < player.GetMarkerSize() + bosses[i].GetEffectOffsetY())
+        {
+        if (distance > 0.0f)
+        {
+         player.SetAttackDirection(Vector3.Normalize(offset));
+        }
+        else
+        {
+         player.SetAttackDirection(bosses[i].GetForward());
+        }
+      
+         player.SetState(5);
+         player.StateHurt(input);
+
+              ShardSpawner shard = new ShardSpawner();
+              shard.SetOrigin(player.GetPosition());
+              shard.Initialize(shardObject);
+              shards.Add(shard);
+        }
+      }
+    }
+   }
+  }
+
+
+
+  void ClampPlayerToArea()
+  {
+ // Each near tile clamps x and z in turn, so with more than one near tile the player ends inside
+ // the last one; the SetArea methods add exactly one.
+ for (int m = 0; m < background.NearTiles.Count; m ++)
+  {
+    Vector3 pos = player.GetPosition();
+
+    if (pos.x < background.NearTiles[m].GetMinX())
+     {
+      pos.x =  background.NearTiles[m].GetMinX();
+     }
+
+    if (background.NearTiles[m].GetMaxX() < pos.x)
+     {
+      pos.x = background.NearTiles[m].GetMaxX();
+     }
+
+    if (pos.z < background.NearTiles[m].GetMinZ())
+     {
+      pos.z =  background.NearTiles[m].GetMinZ();
+     }
+
+    if (background.NearTiles[m].GetMaxZ() < pos.z)
+     {
+      pos.z = background.NearTiles[m].GetMaxZ();
+     }
+
+    player.SetPosition(pos);
+   }
+  }
+
+
+
+
+
+  void CheckGates()
+  {
+ for (int m = 0; m < (background.FarTiles.Count); m ++)
+  {
+    Vector3 pos = player.GetPosition();
+    HitBounds area = background.FarTiles[m];
+
+    if (area.GetMinX() <= pos.x && (pos.x <= area.GetMaxX() && (area.GetMinZ() <= pos.z && pos.z <= area.GetMaxZ())))
+     {
+      // The far tile is replaced by the next area's gate (or none after the boss gate) inside each
+      // SetArea call, so one contact counts only once.
+      gateCount ++;
+
+      // Gate order is fixed: areas one to four, then the boss area; a count above 5 does nothing.
+      switch (gateCount)
+      {
+       case 1:
+
+        SetAreaOne();
+        SpawnWaveOne();
+        seGate.Play();
+
+        break;
+       case 2:
+
+        SetAreaTwo();
+        SpawnWaveTwo();
+        seGate.Play();
+
+        break;
+       case 3:
+
+        SetAreaThree();
+        SpawnWaveThree();
+        seGate.Play();
+        // The music changes at gate 3 (main to second) and gate 5 (second to boss); the other
+        // gates only play the gate sound.
+        bgmMain.Stop();
+        bgmSecond.Play();
+
+        break;
+       case 4:
+
+        SetAreaFour();
+        SpawnWaveFour();
+        seGate.Play();
+
+        break;
+       case 5:
+
+        SetAreaBoss();
+        SpawnWaveBoss();
+        seGate.Play();
+        bgmSecond.Stop();
+        bgmBoss.Play();
+
+        break;
+      }
+     }
+   }
+  }
+
+
+
+
+  private void CheckCollisions(InputReader input)
+  {
+   // Order matters: orb hits first, then player hits, then the clamp, so the gate check sees the
+   // clamped position.
+   CheckOrbHits(input);
+   CheckPlayerHits(input);
+   ClampPlayerToArea();
+   CheckGates();
+  }
+
+
+
+  public void InitializeStage()
+  {
+       fadeObject = GameObject.Find("FadeObj");
+       fade.Initialize(fadeObject);
+       // The stage opens with fade mode 1 over 30 ticks; later code starts modes 2 and 3 with the
+       // same call.
+       fade.Begin(1, 30);
+
+       shadowObject = GameObject.Find("KageObj");  
+       // Template objects are hidden after lookup; spawned copies are built from them, so each
+       // name must exist in the scene.
+       shadowObject.SetActiveRecursively(false);
+
+       hitObject = GameObject.Find("HitObj");
+       hitObject.SetActiveRecursively(false);
+
+       signObject= GameObject.Find("KuriObj");  
+             signObject.SetActiveRecursively(false);
+             sign.SetTarget(signObject);
+
+
+  GameObject playerObject = GameObject.Find("PlayerObj");
+
+   player.Initialize(playerObject, shadowObject);
+
+   player.SetPosition(new Vector3(0.0f, 0.0f, 25.0f));
+
+
+
+
+   orbObject = GameObject.Find("TamaObj");  
+             orbObject.SetActiveRecursively(false);
+
+    orbs.Clear();
+
+
+   pigObject = GameObject.Find("EnemyAObj");  
+             pigObject.SetActiveRecursively(false);
+
+    pigs.Clear();
+
+
+   birdObject = GameObject.Find("EnemyBObj");  
+             birdObject.SetActiveRecursively(false);
+
+    birds.Clear();
+
+
+   bossObject = GameObject.Find("EnemyCObj");  
+             bossObject.SetActiveRecursively(false);
+
+    bosses.Clear();
+
+
+   sparkleObject = GameObject.Find("BomAObj");  
+             sparkleObject.SetActiveRecursively(false);
+
+    sparkles.Clear();
+
+
+   puffObject = GameObject.Find("BomCObj");  
+             puffObject.SetActiveRecursively(false);
+
+    puffs.Clear();
+
+
+   shardObject = GameObject.Find("BomRObj");  
+             shardObject.SetActiveRecursively(false);
+
+    shards.Clear();
+
+
+   sparkObject = GameObject.Find("BomTObj");  
+             sparkObject.SetActiveRecursively(false);
+
+    sparks.Clear();
+
+
+   smokeObject = GameObject.Find("BomPObj");  
+             smokeObject.SetActiveRecursively(false);
+
+    smokes.Clear();
+
+
+   mapNearObject= GameObject.Find("MapAObj");  
+             mapNearObject.SetActiveRecursively(false);
+   mapFarObject= GameObject.Find("MapBObj");  
+             mapFarObject.SetActiveRecursively(false);
+
+  background.SetMaps(mapNearObject, mapFarObject);
+
+
+  // Visual tiles alternate type 1 corridors and type 2 corner squares; the near and far tiles in
+  // the SetArea methods reuse these same coordinates.
+  background.SpawnTile(0.0f, 1000.0f, 0.0f, 50.0f, 1);
+  background.SpawnTile(1000.0f, 1100.0f, 0.0f, 50.0f, 2);
+  background.SpawnTile(1000.0f, 1100.0f, 50.0f, 1050.0f, 1);
+  background.SpawnTile(1000.0f, 1100.0f, 1050.0f, 1150.0f, 2);
+  background.SpawnTile(1100.0f, 2100.0f, 1050.0f, 1150.0f, 1);
+  background.SpawnTile(2100.0f, 2250.0f, 1050.0f, 1150.0f, 2);
+  background.SpawnTile(2100.0f, 2250.0f, 1150.0f, 2150.0f, 1);
+  background.SpawnTile(2100.0f, 2250.0f, 2150.0f, 2250.0f, 2);
+  background.SpawnTile(2250.0f, 3250.0f, 2150.0f, 2250.0f, 1);
+  background.SpawnTile(3250.0f, 3350.0f, 2150.0f, 2250.0f, 2);
+  background.SpawnTile(3250.0f, 3550.0f, 2050.0f, 2350.0f, 1);
+
+
+    SetAreaStart();
+
+
+    SpawnWaveStart();
+
+
+
+   hazardObject = GameObject.Find("KabeObj");  
+             hazardObject.SetActiveRecursively(false);
+
+    hazards.Clear();
+    SetupHazards();
+
+
+
+    cameraPath.Restart();
+
+    GameObject mainCamera = GameObject.Find("Main Camera");
+    mainCamera.camera.backgroundColor = Color.black;
+
+    // State 3 runs StepZoneTwo on the first tick, which begins fade 2 and then moves on to
+    // PhaseZoneThree (4) when the fade finishes, so play runs in state 4.
+    SetState(3);
+    // gateCount counts gates reached from the start, and CheckGates picks the area to load from
+    // it, so it must be reset along with the tiles.
+    gateCount = 0;
+
+
+       // Audio sources are looked up after SetState, but nothing is played before bgmMain starts
+       // here.
+       bgmMain = GameObject.Find("BgmMae").GetComponent<AudioSource>();
+       bgmSecond = GameObject.Find("BgmAto").GetComponent<AudioSource>();
+       bgmBoss = GameObject.Find("BgmBos").GetComponent<AudioSource>();
+       seClear =  GameObject.Find("Se_clr").GetComponent<AudioSource>();
+       seGate = GameObject.Find("Se_gate").GetComponent<AudioSource>();
+       sePlayerBomb = GameObject.Find("Se_p_bom").GetComponent<AudioSource>();
+       seTankBomb = GameObject.Find("Se_ta_bom").GetComponent<AudioSource>();
+       seTurretBomb = GameObject.Find("Se_tc_bom").GetComponent<AudioSource>();
+       sePlayerShot = GameObject.Find("Se_p_shot").GetComponent<AudioSource>();
+       seTargetHit = GameObject.Find("Se_t_hit").GetComponent<AudioSource>();
+       bgmMain.Play();
+
+
+
+
+
+isBossStage = false;
+  
+  }
+
+
+
+  /// <summary>
+  /// Spawns are placed on the ground (y = 0) with a flat facing; the direction is passed as given.
+  /// </summary>
+  void SpawnPig(float x, float z, float dx, float dz)
+   {
+   PigEnemy enemy = new PigEnemy();
+
+   enemy.SetupModels(pigObject, shadowObject);
+   enemy.SetPosition(new Vector3(x, 0, z));
+   enemy.SetForward(new Vector3(dx, 0, dz));
+   pigs.Add(enemy);
+   }
+
+
+
+  void SpawnBird(float x, float z, float dx, float dz)
+   {
+   BirdEnemy enemy = new BirdEnemy();
+
+   enemy.SetupModels(birdObject, shadowObject);
+   enemy.SetPosition(new Vector3(x, 0, z));
+   enemy.SetForward(new Vector3(dx, 0, dz));
+   birds.Add(enemy);
+   }
+
+
+
+  void SpawnBoss(float x, float z, float dx, float dz)
+   {
+   BossEnemy enemy = new BossEnemy();
+
+   enemy.SetupModels(bossObject, shadowObject);
+   enemy.SetPosition(new Vector3(x, 0, z));
+   enemy.SetForward(new Vector3(dx, 0, dz));
+   bosses.Add(enemy);
+   }
+
+
+
+  void SpawnWaveStart()
+  {
+     float baseX = 0;
+  float baseZ = 25;
+     float marginZ = 14.0f;
+
+     float minZ = baseZ - marginZ;
+     float maxZ = baseZ + marginZ;
+
+     float dirX = -1;
+     float dirZ = 0;
+
+   // Each wave clears all enemy lists first, so enemies left from the previous area disappear
+   // without an effect or sound.
+   pigs.Clear();
+   birds.Clear();
+   bosses.Clear();
+
+   SpawnPig(baseX + 200.0f, baseZ, dirX, dirZ);
+   SpawnPig(baseX + 300.0f, minZ, dirX, dirZ);
+   SpawnPig(baseX + 300.0f, maxZ, dirX, dirZ);
+   SpawnPig(baseX + 400.0f, baseZ, dirX, dirZ);
+   SpawnPig(baseX + 430.0f, minZ, dirX, dirZ);
+   SpawnPig(baseX + 430.0f, maxZ, dirX, dirZ);
+
+   SpawnBird(baseX + 500.0f, baseZ, dirX, dirZ);
+   SpawnBird(baseX + 600.0f, minZ, dirX, dirZ);
+   SpawnBird(baseX + 600.0f, maxZ, dirX, dirZ);
+   SpawnBird(baseX + 700.0f, baseZ, dirX, dirZ);
+   SpawnBird(baseX + 730.0f, minZ, dirX, dirZ);
+   SpawnBird(baseX + 730.0f, maxZ, dirX, dirZ);
+  }
+
+
+
+
+  void SpawnWaveOne()
+  {
+     float startZ= 50;
+  float baseX = 1050.0f;
+  float dirX= 0;
+     float dirZ = -1;
+
+     float innerLeftX = baseX - 12.0f;
+     float innerRightX = baseX + 12.0f;
+
+     float outerLeftX = baseX - 36.0f;
+     float outerRightX = baseX + 36.0f;
+
+   pigs.Clear();
+   birds.Clear();
+   bosses.Clear();
+
+   SpawnPig(baseX, startZ+200, dirX, dirZ);
+   SpawnPig(innerLeftX, startZ+300, dirX, dirZ);
+   SpawnPig(innerRightX, startZ+300, dirX, dirZ);
+   SpawnPig(outerLeftX, startZ+300, dirX, dirZ);
+   SpawnPig(outerRightX, startZ+300, dirX, dirZ);
+   SpawnPig(baseX, startZ+400, dirX, dirZ);
+   SpawnPig(innerLeftX, startZ+430, dirX, dirZ);
+   SpawnPig(innerRightX, startZ+430, dirX, dirZ);
+   SpawnPig(outerLeftX, startZ+430, dirX, dirZ);
+   SpawnPig(outerRightX, startZ+430, dirX, dirZ);
+
+   SpawnBird(baseX, startZ+500, dirX, dirZ);
+   SpawnBird(innerLeftX, startZ+600, dirX, dirZ);
+   SpawnBird(innerRightX, startZ+600, dirX, dirZ);
+   SpawnBird(outerLeftX, startZ+600, dirX, dirZ);
+   SpawnBird(outerRightX, startZ+600, dirX, dirZ);
+   SpawnBird(baseX, startZ+700, dirX, dirZ);
+   SpawnBird(innerLeftX, startZ+730, dirX, dirZ);
+   SpawnBird(innerRightX, startZ+730, dirX, dirZ);
+   SpawnBird(outerLeftX, startZ+730, dirX, dirZ);
+   SpawnBird(outerRightX, startZ+730, dirX, dirZ);
+  }
+
+
+
+
+  void SpawnWaveTwo()
+  {
+     float baseX = 1100;
+  float baseZ = 1100.0f;
+
+     float dirX = -1;
+     float dirZ = 0;
+
+     float outerLowZ = baseZ - 42.0f;
+     float innerLowZ = baseZ - 14.0f;
+     float innerHighZ = baseZ + 14.0f;
+     float outerHighZ = baseZ + 42.0f;
+
+   pigs.Clear();
+   birds.Clear();
+   bosses.Clear();
+
+   SpawnPig(baseX+300, outerHighZ, dirX, dirZ);
+   SpawnPig(baseX+310, innerHighZ, dirX, dirZ);
+   SpawnPig(baseX+320, innerLowZ, dirX, dirZ);
+   SpawnPig(baseX+330, outerLowZ, dirX, dirZ);
+
+   SpawnPig(baseX+500, outerLowZ, dirX, dirZ);
+   SpawnPig(baseX+510, innerLowZ, dirX, dirZ);
+   SpawnPig(baseX+520, innerHighZ, dirX, dirZ);
+   SpawnPig(baseX+530, outerHighZ, dirX, dirZ);
+
+   SpawnPig(baseX+700, outerHighZ, dirX, dirZ);
+   SpawnPig(baseX+710, innerHighZ, dirX, dirZ);
+   SpawnPig(baseX+720, innerLowZ, dirX, dirZ);
+   SpawnPig(baseX+730, outerLowZ, dirX, dirZ);
+  }
+
+
+
+
+  void SpawnWaveThree()
+  {
+     float startZ = 1150;
+  float baseX = 2175;
+  float dirX = 0;
+     float dirZ = -1;
+
+     float innerLeftX = baseX - 18.0f;
+     float innerRightX = baseX + 18.0f;
+
+   float outerLeftX = baseX - 54.0f;
+   float outerRightX = baseX + 54.0f;
+
+   pigs.Clear();
+   birds.Clear();
+   bosses.Clear();
+
+   SpawnPig(baseX, startZ+200, dirX, dirZ);
+   SpawnPig(innerLeftX, startZ+300, dirX, dirZ);
+   SpawnPig(innerRightX, startZ+300, dirX, dirZ);
+
+   SpawnBird(outerLeftX, startZ+330, dirX, dirZ);
+   SpawnBird(outerRightX, startZ+330, dirX, dirZ);
+
+
+    SpawnPig(innerLeftX, startZ+430, dirX, dirZ);
+    SpawnBird(innerRightX, startZ+430, dirX, dirZ);
+    SpawnPig(outerLeftX, startZ+430, dirX, dirZ);
+    SpawnBird(outerRightX, startZ+430, dirX, dirZ);
+
+
+
+   SpawnPig(innerLeftX, startZ+600, dirX, dirZ);
+   SpawnPig(innerRightX, startZ+600, dirX, dirZ);
+
+   SpawnBird(outerLeftX, startZ+630, dirX, dirZ);
+   SpawnBird(outerRightX, startZ+630, dirX, dirZ);
+   
+   
+    SpawnPig(innerLeftX, startZ+730, dirX, dirZ);
+    SpawnBird(innerRightX, startZ+730, dirX, dirZ);
+    SpawnPig(outerLeftX, startZ+730, dirX, dirZ);
+    SpawnBird(outerRightX, startZ+730, dirX, dirZ);
+  }
+
+  void SpawnWaveFour()
+  {
+     float baseX = 2250;
+  float baseZ = 2200.0f;
+
+     float dirX = -1;
+     float dirZ = 0;
+
+     float lowZ = baseZ - 14.0f;
+     float highZ = baseZ + 14.0f;
+
+     // birdZ0 and birdZ1 are equal, so both bird pairs start at the same z and differ only in x.
+     float birdZ0 = baseZ + 60.0f;
+   float birdZ1 = baseZ + 60.0f;
+
+   pigs.Clear();
+   birds.Clear();
+   bosses.Clear();
+
+   SpawnPig(baseX+300, lowZ, dirX, dirZ);
+   SpawnPig(baseX+300, highZ, dirX, dirZ);
+
+   SpawnBird(baseX+350, birdZ0, 0, -1);
+
+    SpawnBird(baseX+400, birdZ1, 0, -1);
+
+
+
+   SpawnPig(baseX+500, lowZ, dirX, dirZ);
+   SpawnPig(baseX+500, highZ, dirX, dirZ);
+
+   SpawnBird(baseX+550, birdZ0, 0, -1);
+
+    SpawnBird(baseX+600, birdZ1, 0, -1);
+
+
+
+   SpawnPig(baseX+700, lowZ, dirX, dirZ);
+   SpawnPig(baseX+700, highZ, dirX, dirZ);
+
+   SpawnBird(baseX+750, birdZ0, 0, -1);
+
+    SpawnBird(baseX+800, birdZ1, 0, -1);
+  }
+
+
+
+
+  void SpawnWaveBoss()
+  {
+  float baseX = 3400.0f;
+  float baseZ= 2200.0f;
+     float dirX = -1;
+     float dirZ = 0;
+
+  float marginX= 80.0f;
+  float shortX = 50.0f;
+
+  float marginZ= 100.0f;
+  float shortZ= 50.0f;
+
+     // Worked example: marginZ is added to baseX here, so the right column of pigs sits at x =
+     // 3400 + 100 = 3500, not at baseX + marginX = 3480 as the top and bottom rows use.
+     float downDx = 0.0f;
+  float downDz = -1.0f;
+
+     float upDx = 0.0f;
+  float upDz = 1.0f;
+
+   pigs.Clear();
+   birds.Clear();
+   bosses.Clear();
+
+   SpawnPig(baseX+marginZ, baseZ-marginZ, dirX, dirZ);
+   SpawnPig(baseX+marginZ, baseZ-shortZ, dirX, dirZ);
+   SpawnPig(baseX+marginZ, baseZ+shortZ, dirX, dirZ);
+   SpawnPig(baseX+marginZ, baseZ+marginZ, dirX, dirZ);
+
+   SpawnPig(baseX-marginX, baseZ+marginZ, downDx, downDz);
+   SpawnPig(baseX-shortX, baseZ+marginZ, downDx, downDz);
+   SpawnPig(baseX+shortX, baseZ+marginZ, downDx, downDz);
+   SpawnPig(baseX+marginX, baseZ+marginZ, downDx, downDz);
+
+   SpawnPig(baseX-marginX, baseZ-marginZ, upDx, upDz);
+   SpawnPig(baseX-shortX, baseZ-marginZ, upDx, upDz);
+   SpawnPig(baseX+shortX, baseZ-marginZ, upDx, upDz);
+   SpawnPig(baseX+marginX, baseZ-marginZ, upDx, upDz);
+
+   SpawnBoss(3400, 2200, dirX, dirZ);
+  }
+
+
+
+  void SetAreaStart()
+  {
+   background.ClearNearTiles();
+   background.ClearFarTiles();
+   // The near tile bounds where the player may move; the far tile is the gate that loads the next
+   // area.
+   background.AddNearTile(0.0f, 1100.0f, 0.0f, 50.0f);
+   background.AddFarTile(1000.0f, 1100.0f, 0.0f, 50.0f);
+  }
+
+
+
+  void SetAreaOne()
+  {
+   background.ClearNearTiles();
+   background.ClearFarTiles();
+   background.AddNearTile(1000.0f, 1100.0f, 0.0f, 1150.0f);
+   background.AddFarTile(1000.0f, 1100.0f, 1050.0f, 1150.0f);
+
+   // Hazards are added in pairs per gate in SetupHazards, so indices 0..8 must match the order of
+   // the Add calls there.
+   hazards[0].ToggleMode();
+      hazards[1].ToggleMode();
+
+      cameraPath.SetState(3);
+      cameraPath.Tick();
+  }
+
+
+
+  void SetAreaTwo()
+  {
+   background.ClearNearTiles();
+   background.ClearFarTiles();
+   background.AddNearTile(1000.0f, 2250.0f, 1050.0f, 1150.0f);
+   background.AddFarTile(2100.0f, 2250.0f, 1050.0f, 1150.0f);
+
+   hazards[2].ToggleMode();
+      hazards[3].ToggleMode();
+
+      cameraPath.SetState(4);
+      cameraPath.Tick();
+  }
+
+
+
+  void SetAreaThree()
+  {
+   background.ClearNearTiles();
+   background.ClearFarTiles();
+   background.AddNearTile(2100.0f, 2250.0f, 1050.0f, 2250.0f);
+   background.AddFarTile(2100.0f, 2250.0f, 2150.0f, 2250.0f);
+
+   hazards[4].ToggleMode();
+      hazards[5].ToggleMode();
+
+      cameraPath.SetState(3);
+      cameraPath.Tick();
+  }
+
+
+
+  void SetAreaFour()
+  {
+   background.ClearNearTiles();
+   background.ClearFarTiles();
+   background.AddNearTile(2100.0f, 3350.0f, 2150.0f, 2250.0f);
+   background.AddFarTile(3250.0f, 3350.0f, 2150.0f, 2250.0f);
+
+   hazards[6].ToggleMode();
+      hazards[7].ToggleMode();
+
+      cameraPath.SetState(4);
+      cameraPath.Tick();
+  }
+
+
+
+  void SetAreaBoss()
+  {
+   background.ClearNearTiles();
+   background.ClearFarTiles();
+   // The boss area adds no far tile, so no further gate can trigger after gate 5.
+   background.AddNearTile(3250.0f, 3550.0f, 2050.0f, 2350.0f);
+
+   hazards[8].ToggleMode();
+
+      cameraPath.SetState(6);
+      cameraPath.Tick();   isBossStage=true;
+
+  }
+
+
+
+  void AddHazardZ(int type, float startX, float startZ, float endZ)
+  {
+  SlidingHazard hazard = new SlidingHazard();
+
+    // LaunchAlongX and LaunchAlongZ take the same three numbers; their meaning comes from
+    // SlidingHazard.
+    hazard.LaunchAlongZ(hazardObject, type, startX, startZ, endZ);
+   hazards.Add(hazard);
+  }
+
+
+
+  void AddHazardX(int type, float startZ, float endX, float endZ)
+  {
+  SlidingHazard hazard = new SlidingHazard();
+
+    hazard.LaunchAlongX(hazardObject, type, startZ, endX, endZ);
+   hazards.Add(hazard);
+  }
+
+
+
+  void SetupHazards()
+  {
+   // Nine hazards are added here and indexed 0..8 by the SetArea methods; changing their order or
+   // count changes which ones toggle at each gate.
+   AddHazardX(1, 1000.0f, 0.0f, 50.0f);
+
+   AddHazardZ(2, 55.0f, 1000.0f, 1100.0f);
+   AddHazardX(2, 1105.0f, 1050.0f, 1150.0f);
+
+   AddHazardZ(1, 1050.0f, 1000.0f, 1100.0f);
+   AddHazardX(1, 2100.0f, 1050.0f, 1150.0f);
+
+   AddHazardZ(2, 1155.0f, 2100.0f, 2250.0f);
+   AddHazardX(2, 2255.0f, 2150.0f, 2250.0f);
+
+   AddHazardZ(1, 2150.0f, 2100.0f, 2250.0f);
+   AddHazardX(1, 3255.0f, 2150.0f, 2250.0f);
+  }
+
+
+
+  public void Tick(InputReader input)
+  {
+   // Fade and sign advance first, then objects move, then triggers and collisions, and only then
+   // does the phase logic read the fade state.
+   fade.Tick();
+   sign.Tick();
+   UpdateObjects(input);
+   UpdateEnemyTriggers();
+   CheckCollisions(input);
+
+   switch(GetState())
+    {
+     case (PhaseIdle):
+      StepIdle();
+      break;
+
+     case (PhaseIntro):
+      StepIntro();
+      break;
+
+     case (PhaseZoneOne):
+      StepZoneOne();
+      break;
+
+     case (PhaseZoneTwo):
+      StepZoneTwo(input);
+      break;
+
+     case (PhaseZoneThree):
+      StepZoneThree(input);
+      break;
+
+     case (PhaseZoneFour):
+      StepZoneFour();
+      break;
+
+     case (PhaseBoss):
+      StepBoss();
+      break;
+
+     case (PhaseClear):
+      StepClear();
+      break;
+
+    }
+  }
+
+
+
+  void UpdateObjects(InputReader input)
+  {
+ // Firing is allowed only in the same player states that can be hurt; state 4 blocks the next shot
+ // until the player leaves it.
+ if (player.GetState() == 1 || player.GetState() == 3 || player.GetState() == 2)
+{
+   if (input.IsPressed(input.ButtonC)==true)
+   {
+    player.SetState(4);
+    OrbController orb = new OrbController();
+
+        Vector3 spawnPos = player.Position;
+     // Worked example: the orb appears 5 units up and 10 units ahead along the facing, so facing
+     // (1,0,0) from (0,0,25) gives (10,5,25).
+     spawnPos.y += 5.0f;
+     spawnPos.x += 10.0f * player.Facing.x;
+     spawnPos.z += 10.0f * player.Facing.z;
+
+
+    orbs.Add(orb);
+    orb.Initialize(spawnPos, player.Facing, orbObject);
+    sePlayerShot.Play();
+
+   }
+  }
+
+
+    player.Tick(input);
+
+  // State 4 is PhaseZoneThree, the state set at load; a player reaching state 0 there spawns the
+  // death smoke and moves to PhaseClear (7).
+  if (GetState() == 4)
+  {
+   if (player.GetState() == 0)
+    {
+     SmokeSpawner smoke = new SmokeSpawner();
+        Vector3 pos = player.GetPosition();
+        smoke.SetOrigin(pos);
+        smoke.Initialize(smokeObject);
+        smokes.Add(smoke);
+        sePlayerBomb.Play();
+        // PhaseClear starts a 120-tick wait and then a 120-tick fade before going to PhaseZoneOne,
+        // which stops the music.
+        SetState(7);
+    }
+  }
+
+
+
+   for (int i = 0; i < orbs.Count; i ++)
+    {
+     orbs[i].Tick();
+    }
+
+
+   // Removal runs backwards so that deleting an item does not skip the one after it.
+   for (int i = orbs.Count - 1; 0 <= i; i --)
+    {
+    if (orbs[i].GetState() == 0)
+     {
+      orbs[i].Release();
+
+         orbs.Remove(orbs[i]);
+     }
+   }
+
+
+  for (int i = 0; i < pigs.Count; i ++)
+   {
+    pigs[i].UpdateState();
+   }
+
+  for (int i = pigs.Count - 1; 0 <= i; i --)
+  {
+   if (pigs[i].GetState() == 0)
+   {
+    SparkleSpawner sparkle = new SparkleSpawner();
+
+    sparkle.SetOrigin(pigs[i].GetPosition());
+    sparkle.Initialize(sparkleObject);
+
+    sparkles.Add(sparkle);
+    pigs[i].DestroyObjects();
+    pigs.Remove(pigs[i]);
+    seTankBomb.Play();
+   }
+  }
+
+
+   for (int i = 0; i < birds.Count; i ++)
+    {
+     birds[i].UpdateState();
+    }
+
+
+   for (int i = birds.Count - 1; 0 <= i; i --)
+    {
+    if (birds[i].GetState() == 0)
+     {
+      SparkleSpawner sparkle = new SparkleSpawner();
+
+      sparkle.SetOrigin(birds[i].GetPosition());
+      sparkle.Initialize(sparkleObject);
+      sparkles.Add(sparkle);
+      birds[i].DestroyObjects();
+
+      birds.Remove(birds[i]);
+      seTankBomb.Play();
+     }
+   }
+
+  for (int i = 0; i < bosses.Count; i ++)
+   {
+    bosses[i].UpdateState();
+   }
+
+   for (int i = bosses.Count - 1; 0 <= i; i --)
+    {
+    if (bosses[i].GetState() == 0)
+     {
+         PuffSpawner puff = new PuffSpawner();
+
+      puff.SetOrigin(bosses[i].GetPosition());
+      puff.Initialize(puffObject);
+      puffs.Add(puff);
+      bosses[i].DestroyObjects();
+      bosses.Remove(bosses[i]);
+
+      seTurretBomb.Play();
+
+      // The boss stage switches to phase 5 (PhaseZoneFour) after the boss dies; that phase runs
+      // the clear countdown, not the fourth area.
+      if (isBossStage)
+       {
+        // StepZoneFour is called right away so its phase-0 setup (counter reset) happens in the
+        // same frame the boss is removed.
+        SetState(PhaseZoneFour);
+        StepZoneFour();
+       }
+     }
+   }
+
+
+   for (int i = 0; i < sparkles.Count; i ++)
+    {
+     sparkles[i].Tick();
+    }
+
+   for (int i = sparkles.Count - 1; 0 <= i; i --)
+    {
+     if (sparkles[i].GetState() == 0)
+      {
+       sparkles[i].DestroyAll();
+
+
+      sparkles.Remove(sparkles[i]);
+     }
+   }
+
+
+   for (int i = 0; i < puffs.Count; i ++)
+    {
+     puffs[i].Tick();
+    }
+
+
+   for (int i = (puffs.Count - 1); 0 <= i; i --)
+    {
+     if (puffs[i].GetState() == 0)
+      {
+       puffs[i].DestroyAll();
+
+       puffs.Remove(puffs[i]);
+     }
+   }
+
+
+
+   for (int i = 0; i < shards.Count; i ++)
+    {
+     shards[i].Tick();
+    }
+
+
+   for (int i = (shards.Count - 1); 0 <= i; i --)
+    {
+     if (shards[i].GetState() == 0)
+      {
+        shards[i].DestroyAll();
+
+        shards.Remove(shards[i]);
+       }
+   }
+
+
+   for (int i = 0; i < smokes.Count; i ++)
+    {
+     smokes[i].Tick();
+    }
+
+
+   for (int i = (smokes.Count - 1); 0 <= i; i --)
+    {
+     if (smokes[i].GetState() == 0)
+      {
+       // Smoke items are removed without DestroyAll, unlike the other effect lists.
+       smokes.Remove(smokes[i]);
+     }
+   }
+
+
+   for (int i = 0; i < sparks.Count; i ++)
+    {
+     sparks[i].Tick();
+    }
+
+
+   for (int i = (sparks.Count - 1); 0 <= i; i --)
+    {
+     if (sparks[i].GetState() == 0)
+      {
+       sparks[i].DestroyAll();
+       sparks.Remove(sparks[i]);
+     }
+   }
+
+   for (int i = 0; i < hazards.Count; i ++)
+    {
+     hazards[i].UpdateState();
+    }
+
+   cameraPath.Tick();
+
+  }
+
+
+
+
+
+  void StepIdle()
+  {
+  if (Phase == 0)
+    {
+     bgmMain.Stop();
+     bgmSecond.Stop();
+     bgmBoss.Stop();
+     AdvancePhase();
+    }
+  else if (Phase == 1)
+    {
+    }
+  }
+
+
+
+
+
+  void StepIntro()
+  {
+  if (Phase == 0)
+    {
+     bgmMain.Stop();
+     bgmSecond.Stop();
+     bgmBoss.Stop();
+     AdvancePhase();
+    }
+  else if (Phase == 1)
+    {
+    }
+  }
+
+
+
+
+  void StepZoneOne()
+  {
+  if (Phase == 0)
+    {
+     bgmMain.Stop();
+     bgmSecond.Stop();
+     bgmBoss.Stop();
+     AdvancePhase();
+    }
+  else if (Phase == 1)
+    {
+    }
+  }
+
+
+
+
+  void StepZoneTwo(InputReader input)
+  {
+  if (Phase == 0)
+    {
+      fade.Begin(2, 30);
+      AdvancePhase();
+    }
+  else if (Phase == 1)
+    {
+      if (fade.GetState() == 0)
+       {
+        SetState(PhaseZoneThree);
+        StepZoneThree(input);
+     }
+   }
+  }
+
+
+
+
+  void StepZoneThree(InputReader input)
+  {
+  if (Phase == 0)
+    {
+     AdvancePhase();
+    }
+  else if (Phase == 1)
+    {
+    }
+  }
+
+
+
+  void StepZoneFour()
+  {
+  if (Phase == 0)
+    {
+     frameCounter = 0;
+     AdvancePhase();
+    }
+  else if (Phase == 1)
+    {
+     frameCounter ++;
+
+     // With clearDelay = 120 the clear jingle, player rest pose, orbiting camera and sliding sign
+     // start 120 ticks after the boss dies; the exit fade waits for exitDelay = 600.
+     if (frameCounter == clearDelay)
+      {
+       bgmBoss.Stop();
+       player.SetState(8);
+       player.StateRest();
+
+       cameraPath.SetState(7);
+       cameraPath.UpdateOrbit();
+
+       sign.SetState(1);
+       sign.StateSlideIn();
+
+       seClear.Play();
+      }
+
+     if (frameCounter == exitDelay)
+      {
+       // Phase 6 (PhaseBoss) is used here as the fade-out step after the clear, not for the boss
+       // fight itself.
+       SetState(PhaseBoss);
+       StepBoss();
+    }
+   }
+  }
+
+
+
+  void StepBoss()
+  {
+  if (Phase == 0)
+    {
+      fade.Begin(3, 30);
+
+      AdvancePhase();
+   }
+  else if (Phase == 1)
+    {
+      if (fade.GetState() == 1)
+       {
+        // After the fade reports state 1 the controller drops to PhaseIdle, which stops all three
+        // music tracks and then waits.
+        SetState(PhaseIdle);
+        StepIdle();
+     }
+   }
+  }
+
+
+
+
+  void StepClear()
+  {
+  if (Phase == 0)
+    {
+     frameCounter = 0;
+
+     fade.SetState(0);
+
+     AdvancePhase();
+   }
+  else if (Phase == 1)
+    {
+     frameCounter ++;
+
+     // Worked example: the fade begins 120 ticks after entering PhaseClear and lasts 120 ticks, so
+     // the switch happens about 240 ticks later.
+     if (frameCounter == 120)
+      {
+        fade.Begin(3, 120);
+      }
+
+     if (fade.GetState() == 1)
+      {
+       SetState(PhaseZoneOne);
+       StepZoneOne();
+     }
+   }
+   }
+  }
+}
