@@ -59,7 +59,7 @@ class BackgroundManager {
   }
 
   /// <summary>
-  /// Drawing calls Clear on each active tile rather than any render step.
+  /// Drawing calls Clear on each active tile, which places its map copy.
   /// </summary>
   public void DrawTiles() {
     for (int i = 0;i<ActiveTiles.Count;i++) {

@@ -12,7 +12,12 @@ internal class HitBounds {
 		float minY;
 		float maxY;
 		int kind = 1;
+		GameObject body;
+		/// <summary>
+		/// The tile keeps its own copy of the map object, which Clear draws.
+		/// </summary>
 		public void OnAttach (GameObject target) {
+				body = (GameObject)Object.Instantiate (target);
 		}
 		public void Reset () {
 		}
@@ -73,7 +78,12 @@ internal class HitBounds {
 				return x;
 		}
 
+		/// <summary>
+		/// The draw step: places the map copy at the centre, scaled to the size.
+		/// </summary>
 		public void Clear () {
+				body.transform.position = GetCenter ();
+				body.transform.localScale = GetSize ();
 		}
 }
 }

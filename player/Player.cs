@@ -1,0 +1,106 @@
+// Does the Unity player's part on the engine's stand-in: loads scenes by name, calls each
+// behaviour's Awake once and Update every frame, and holds keys as a script on standard input
+// says. A line "<frames> [KeyCode ...]" holds those keys for that many frames; "show" prints the
+// active root objects, the screen's stand-in.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+public static class Player
+{
+	static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+
+	public static void Main(string[] args)
+	{
+		Load(args.Length > 0 ? args[0] : "Maker");
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) {
+				continue;
+			}
+			if (words[0] == "show") {
+				Show();
+				continue;
+			}
+			Input.heldKeys.Clear();
+			for (int i = 1; i < words.Length; i++) {
+				Input.heldKeys.Add(Enum.Parse<KeyCode>(words[i]));
+			}
+			for (int frame = 0; frame < int.Parse(words[0]); frame++) {
+				if (RunFrame() == false) {
+					return;
+				}
+			}
+			Input.heldKeys.Clear();
+		}
+	}
+
+	/// <summary>
+	/// One frame: sleeps 17 ms, so the scripts' own "> 16 ms" gate lets exactly one tick through,
+	/// then calls every Update. Returns false once the scripts quit.
+	/// </summary>
+	static bool RunFrame()
+	{
+		Thread.Sleep(17);
+		foreach (MonoBehaviour behaviour in behaviours) {
+			Call(behaviour, "Update");
+		}
+		if (Application.quitRequested) {
+			Console.WriteLine("quit");
+			return false;
+		}
+		if (Application.requestedLevel != null) {
+			Load(Application.requestedLevel);
+		}
+		return true;
+	}
+
+	static void Load(string scene)
+	{
+		Application.requestedLevel = null;
+		GameObject.sceneObjects.Clear();
+		behaviours.Clear();
+		switch (scene) {
+		case "Maker":
+			behaviours.Add(GameObject.Find("ScnMaker").GetComponent<ScnMaker>());
+			break;
+		case "Title":
+			behaviours.Add(GameObject.Find("ScnTitle").GetComponent<ScnTitle>());
+			behaviours.Add(GameObject.Find("MyMapr").GetComponent<MyMapr>());
+			break;
+		case "Stage":
+			behaviours.Add(GameObject.Find("ScnStage").GetComponent<ScnStage>());
+			break;
+		case "End":
+			behaviours.Add(GameObject.Find("ScnEnd").GetComponent<ScnEnd>());
+			break;
+		default:
+			throw new ArgumentException("no scene " + scene);
+		}
+		Console.WriteLine("scene " + scene);
+		foreach (MonoBehaviour behaviour in behaviours) {
+			Call(behaviour, "Awake");
+		}
+	}
+
+	/// <summary>
+	/// Unity calls the scripts' private Awake and Update by name.
+	/// </summary>
+	static void Call(MonoBehaviour behaviour, string method)
+	{
+		behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(behaviour, null);
+	}
+
+	static void Show()
+	{
+		foreach (GameObject obj in GameObject.sceneObjects) {
+			if (obj.active) {
+				Vector3 p = obj.transform.position;
+				Console.WriteLine("{0} at {1:0.##} {2:0.##} {3:0.##} turned {4:0.##}", obj.name, p.x, p.y, p.z, obj.transform.eulerAngles.y);
+			}
+		}
+	}
+}
