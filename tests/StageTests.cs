@@ -113,6 +113,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheFirstGateReplacesTheStartWave()
+		{
+			for (int tick = 0; tick < 1000 && Host.Sounds().Contains("Se_gate") == false; tick++) {
+				Frame(KeyCode.RightArrow);
+			}
+			Assert.Equal(10, GameObject.sceneObjects.Count(o => o.name == "EnemyAObj(Clone)"));
+			Assert.Equal(10, GameObject.sceneObjects.Count(o => o.name == "EnemyBObj(Clone)"));
+		}
+
+		[Fact]
 		public void EachFloorTileShowsItsMapCopyAtItsCentre()
 		{
 			Transform corridor = GameObject.sceneObjects.First(o => o.name == "MapAObj(Clone)").transform;

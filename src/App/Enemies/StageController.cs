@@ -759,6 +759,25 @@ isBossStage = false;
 
 
 
+  /// <summary>
+  /// Takes the previous area's pigs and birds out of the scene; the boss comes only in the last
+  /// wave.
+  /// </summary>
+  void DestroyWave()
+   {
+   for (int i = 0; i < pigs.Count; i ++)
+    {
+     pigs[i].DestroyObjects();
+    }
+
+   for (int i = 0; i < birds.Count; i ++)
+    {
+     birds[i].DestroyObjects();
+    }
+   }
+
+
+
   void SpawnWaveStart()
   {
      float baseX = 0;
@@ -773,6 +792,7 @@ isBossStage = false;
 
    // Each wave clears all enemy lists first, so enemies left from the previous area disappear
    // without an effect or sound.
+   DestroyWave();
    pigs.Clear();
    birds.Clear();
    bosses.Clear();
@@ -808,6 +828,7 @@ isBossStage = false;
      float outerLeftX = baseX - 36.0f;
      float outerRightX = baseX + 36.0f;
 
+   DestroyWave();
    pigs.Clear();
    birds.Clear();
    bosses.Clear();
@@ -851,6 +872,7 @@ isBossStage = false;
      float innerHighZ = baseZ + 14.0f;
      float outerHighZ = baseZ + 42.0f;
 
+   DestroyWave();
    pigs.Clear();
    birds.Clear();
    bosses.Clear();
@@ -887,6 +909,7 @@ isBossStage = false;
    float outerLeftX = baseX - 54.0f;
    float outerRightX = baseX + 54.0f;
 
+   DestroyWave();
    pigs.Clear();
    birds.Clear();
    bosses.Clear();
@@ -934,6 +957,7 @@ isBossStage = false;
      float birdZ0 = baseZ + 60.0f;
    float birdZ1 = baseZ + 60.0f;
 
+   DestroyWave();
    pigs.Clear();
    birds.Clear();
    bosses.Clear();
@@ -988,6 +1012,7 @@ isBossStage = false;
      float upDx = 0.0f;
   float upDz = 1.0f;
 
+   DestroyWave();
    pigs.Clear();
    birds.Clear();
    bosses.Clear();
