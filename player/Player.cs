@@ -29,12 +29,12 @@ public static class Player
 			for (int i = 1; i < words.Length; i++) {
 				Input.heldKeys.Add(Enum.Parse<KeyCode>(words[i]));
 			}
-			for (int frame = 0; frame < int.Parse(words[0]); frame++) {
+			int frames = int.Parse(words[0]);
+			for (int frame = 0; frame < frames; frame++) {
 				if (RunFrame() == false) {
 					return;
 				}
 			}
-			Input.heldKeys.Clear();
 		}
 	}
 
