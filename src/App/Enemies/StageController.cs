@@ -1428,7 +1428,7 @@ isBossStage = false;
     {
      if (smokes[i].GetState() == 0)
       {
-       // Smoke items are removed without DestroyAll, unlike the other effect lists.
+       smokes[i].DestroyAll();
        smokes.Remove(smokes[i]);
      }
    }
