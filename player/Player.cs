@@ -1,7 +1,7 @@
 // Does the Unity player's part on the engine's stand-in: loads scenes by name, calls each
-// behaviour's Awake once and Update every frame, and holds keys as a script on standard input
-// says. A line "<frames> [KeyCode ...]" holds those keys for that many frames; "show" prints the
-// active root objects, the screen's stand-in.
+// behaviour's Awake once, Update every frame and OnDestroy when its scene ends, and holds keys as
+// a script on standard input says. A line "<frames> [KeyCode ...]" holds those keys for that
+// many frames; "show" prints the active root objects, the screen's stand-in.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -49,6 +49,7 @@ public static class Player
 			Call(behaviour, "Update");
 		}
 		if (Application.quitRequested) {
+			Unload();
 			Console.WriteLine("quit");
 			return false;
 		}
@@ -61,8 +62,8 @@ public static class Player
 	static void Load(string scene)
 	{
 		Application.requestedLevel = null;
+		Unload();
 		GameObject.sceneObjects.Clear();
-		behaviours.Clear();
 		switch (scene) {
 		case "Maker":
 			behaviours.Add(GameObject.Find("ScnMaker").GetComponent<ScnMaker>());
@@ -87,11 +88,25 @@ public static class Player
 	}
 
 	/// <summary>
-	/// Unity calls the scripts' private Awake and Update by name.
+	/// A load or quit destroys the scene's behaviours.
+	/// </summary>
+	static void Unload()
+	{
+		foreach (MonoBehaviour behaviour in behaviours) {
+			Call(behaviour, "OnDestroy");
+		}
+		behaviours.Clear();
+	}
+
+	/// <summary>
+	/// Unity calls the scripts' private Awake, Update and OnDestroy by name, where a script has them.
 	/// </summary>
 	static void Call(MonoBehaviour behaviour, string method)
 	{
-		behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(behaviour, null);
+		MethodInfo found = behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		if (found != null) {
+			found.Invoke(behaviour, null);
+		}
 	}
 
 	static void Show()

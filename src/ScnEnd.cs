@@ -13,6 +13,9 @@ public class ScnEnd : MonoBehaviour
     [DllImport("winmm.dll", EntryPoint = "timeBeginPeriod")]
     public static extern uint BeginPeriod(uint uMilliseconds);
 
+    [DllImport("winmm.dll", EntryPoint = "timeEndPeriod")]
+    public static extern uint EndPeriod(uint uMilliseconds);
+
     //C#の継承のために、インスタンスにする必要あり。
 
     private App.Enemies.StageManager stageManager = new App.Enemies.StageManager();    //ステージシーンのｸﾗｽのｲﾝｽﾀﾝｽ
@@ -33,6 +36,11 @@ public class ScnEnd : MonoBehaviour
         //時間initialize
         BeginPeriod(1);
         this.lastTime = GetTime();
+    }
+
+    void OnDestroy()
+    {
+        EndPeriod(1);
     }
 
     void Update()

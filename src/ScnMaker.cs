@@ -13,6 +13,9 @@ public class ScnMaker : MonoBehaviour
     [DllImport("winmm.dll", EntryPoint = "timeBeginPeriod")]
     public static extern uint BeginPeriod(uint uMilliseconds);
 
+    [DllImport("winmm.dll", EntryPoint = "timeEndPeriod")]
+    public static extern uint EndPeriod(uint uMilliseconds);
+
     //C#の継承のために、インスタンスにする必要あり。
 
     private App.Enemies.MakerFlow makerFlow = new App.Enemies.MakerFlow();    //ステージシーンのｸﾗｽのｲﾝｽﾀﾝｽ
@@ -24,6 +27,11 @@ public class ScnMaker : MonoBehaviour
         //時間initialize
         BeginPeriod(1);
         this.lastTime = GetTime();
+    }
+
+    void OnDestroy()
+    {
+        EndPeriod(1);
     }
 
     void Update()

@@ -12,6 +12,9 @@ public class ScnTitle: MonoBehaviour
 	
 	[DllImport("winmm.dll", EntryPoint="timeBeginPeriod")]
 	public static extern uint BeginPeriod(uint uMilliseconds);
+
+	[DllImport("winmm.dll", EntryPoint="timeEndPeriod")]
+	public static extern uint EndPeriod(uint uMilliseconds);
 	
 	//C#の継承のために、インスタンスにする必要あり。
 
@@ -32,6 +35,11 @@ public class ScnTitle: MonoBehaviour
 		this.lastTime = GetTime();
 	}
 	
+	void OnDestroy()
+	{
+		EndPeriod(1);
+	}
+
 	void Update()
 	{
 		this.currentTime = GetTime();	//現在時間

@@ -16,3 +16,10 @@ unsigned int timeBeginPeriod(unsigned int period)
 	(void)period;
 	return 0;
 }
+
+/* Ends a timeBeginPeriod request; there is nothing to undo here. */
+unsigned int timeEndPeriod(unsigned int period)
+{
+	(void)period;
+	return 0;
+}
