@@ -1004,7 +1004,7 @@ isBossStage = false;
   float marginZ= 100.0f;
   float shortZ= 50.0f;
 
-     // Worked example: marginZ is added to baseX here, so the right column of pigs sits at x =
+     // marginZ is added to baseX here, so the right column of pigs sits at x =
      // 3400 + 100 = 3500, not at baseX + marginX = 3480 as the top and bottom rows use.
      float downDx = 0.0f;
   float downDz = -1.0f;
@@ -1235,7 +1235,7 @@ isBossStage = false;
     OrbController orb = new OrbController();
 
         Vector3 spawnPos = player.Position;
-     // Worked example: the orb appears 5 units up and 10 units ahead along the facing, so facing
+     // The orb appears 5 units up and 10 units ahead along the facing, so facing
      // (1,0,0) from (0,0,25) gives (10,5,25).
      spawnPos.y += 5.0f;
      spawnPos.x += 10.0f * player.Facing.x;
@@ -1624,7 +1624,7 @@ isBossStage = false;
     {
      frameCounter ++;
 
-     // Worked example: the fade begins 120 ticks after entering PhaseClear and lasts 120 ticks, so
+     // The fade begins 120 ticks after entering PhaseClear and lasts 120 ticks, so
      // the switch happens about 240 ticks later.
      if (frameCounter == 120)
       {

@@ -59,11 +59,9 @@ namespace App.Enemies
         /// </summary>
         public void UpdateTitle(InputReader x)
         {
-            //For No.1
             this.titleMarker.Tick();
             this.axisPointer.Tick();
 
-            //For No.2
             this.fade.Tick();
 
             switch (GetState())
@@ -93,10 +91,8 @@ namespace App.Enemies
 
         public void Finish()
         {
-            //For No.2
             this.fade.Apply();
 
-            //For No.1
             this.titleMarker.ApplyTransform();
             this.axisPointer.ApplyTransform();
         }
