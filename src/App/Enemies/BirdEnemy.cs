@@ -104,8 +104,7 @@ internal class BirdEnemy : StateMachine {
 	/// Unlike the other enemies, the effect sits at the bird's position with no height offset.
 	/// </summary>
 	public Vector3 GetEffectPosition () {
-		Vector3 x = position;
-		return x;
+		return position;
 	}
 	
 	public Vector3 GetEffectScale () {
@@ -176,7 +175,7 @@ internal class BirdEnemy : StateMachine {
 		Object.Destroy (effect);
 	}
 	public void ApplyTransforms () {
-		body.transform.transform.position = GetOffsetPosition ();
+		body.transform.position = GetOffsetPosition ();
 		body.transform.LookAt(GetPosition () + GetForward());
 		shadow.transform.position = GetShadowPosition ();
 		shadow.transform.localScale = GetShadowScale ();

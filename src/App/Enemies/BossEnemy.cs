@@ -312,7 +312,7 @@ internal class BossEnemy : StateMachine {
 			ShowBossPart(1);
 		}
 		offset = new Vector3(0f, 0f, 0f);
-		body.transform.transform.position = GetOffsetPosition ();
+		body.transform.position = GetOffsetPosition ();
 		body.transform.LookAt(GetPosition () + GetForward ());
 		// While charging, the shadow stretches to 9 by 15, faces forward and moves 5 units behind
 		// the boss.
@@ -320,11 +320,10 @@ internal class BossEnemy : StateMachine {
 			shadow.transform.localScale = GetLargeShadowScale ();
 			
 			shadow.transform.LookAt(GetPosition () + GetForward ());
-			Vector3 x;
-			x = new Vector3();
-			x.x = -5f * GetForward ().x;
-			x.z = -5f * GetForward ().z;
-			shadow.transform.position = GetGroundPosition () + x ;
+			Vector3 behind = new Vector3();
+			behind.x = -5f * GetForward ().x;
+			behind.z = -5f * GetForward ().z;
+			shadow.transform.position = GetGroundPosition () + behind;
 		}else {
 			shadow.transform.position = GetShadowPosition ();
 			shadow.transform.localScale = GetShadowScale ();

@@ -165,8 +165,8 @@ namespace App.Enemies
 				orbitTarget.y += lookHeight;
 				orbitPos = target;
 				orbitPos.y += orbitHeight;
-				orbitPos.x += orbitRadius * (float)Mathf.Sin(MathUtil.DegreesToRadians(angle));
-				orbitPos.z += orbitRadius * (float)Mathf.Cos(MathUtil.DegreesToRadians(angle));
+				orbitPos.x += orbitRadius * Mathf.Sin(MathUtil.DegreesToRadians(angle));
+				orbitPos.z += orbitRadius * Mathf.Cos(MathUtil.DegreesToRadians(angle));
 				cameraObject.transform.position = orbitPos;
 				cameraObject.transform.LookAt(orbitTarget, new Vector3(0f, 1f, 0f));
 				break;

@@ -42,8 +42,7 @@ class OrbController : StateMachine {
     return x;
   }
   public Vector3 GetOrbPosition() {
-    Vector3 x = position;
-    return x;
+    return position;
   }
 
   public Vector3 GetMarkerScale() {
@@ -79,7 +78,7 @@ class OrbController : StateMachine {
   }
 
   public void ApplyTransform() {
-    rootObject.transform.transform.position = GetPosition();
+    rootObject.transform.position = GetPosition();
     rootObject.transform.LookAt(GetPosition() + GetDirection());
     if (marker != null) {
       marker.transform.position = GetOrbPosition();

@@ -143,7 +143,7 @@ internal class PigEnemy : StateMachine {
 	public void ApplyTransforms () {
 		// Body is drawn at position plus offset, but faces along forward from the unoffset
 		// position.
-		body.transform.transform.position = GetOffsetPosition ();
+		body.transform.position = GetOffsetPosition ();
 		body.transform.LookAt(GetPosition () + GetForward());
 		shadow.transform.position = GetShadowPosition ();
 		shadow.transform.localScale = GetShadowScale ();

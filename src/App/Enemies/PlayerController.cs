@@ -145,7 +145,7 @@ class PlayerController : StateMachine {
   }
 
   public void ApplyTransform() {
-    rootObject.transform.transform.position = GetDrawPosition();
+    rootObject.transform.position = GetDrawPosition();
     rootObject.transform.LookAt(GetPosition() + GetFacing());
     shadow.transform.position = GetShadowPosition();
     shadow.transform.localScale = GetShadowScale();
@@ -174,8 +174,7 @@ class PlayerController : StateMachine {
       }                
       wasd.y = 0.0f;
       // Facing changes only when a direction is held, so the last facing remains after release.
-      float n = wasd.magnitude;
-      if (n > 0.1f) {
+      if (wasd.magnitude > 0.1f) {
         Facing = Vector3.Normalize(wasd);
       }
       // A diagonal is normalized, so walking stays at walkSpeed instead of about 1.41 times it.

@@ -50,8 +50,7 @@ namespace App.Enemies
 		public void Apply()
 		{
 			root.transform.localPosition = GetPosition();
-			var tex = fade.GetComponent<Renderer>().material;
-			tex.color = new Color(0f, 0f, 0f, GetAlpha());
+			fade.GetComponent<Renderer>().material.color = new Color(0f, 0f, 0f, GetAlpha());
 		}
 
 		public void Tick()

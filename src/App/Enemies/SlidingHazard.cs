@@ -56,8 +56,8 @@ internal class SlidingHazard : StateMachine {
 		position.z = line - thickness / 2f;
 	}	
 	public void UpdateTransform () {
-		body.transform.transform.position = GetPosition ();
-		body.transform.transform.localScale = GetSize ();
+		body.transform.position = GetPosition ();
+		body.transform.localScale = GetSize ();
 		body.transform.LookAt(GetPosition () + GetDirection ());
 	}
 	/// <summary>

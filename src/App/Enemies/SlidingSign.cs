@@ -14,7 +14,7 @@ class SlidingSign : StateMachine {
   /// <summary>
   /// Scale is applied as localScale, so it is relative to the parent.
   /// </summary>
-  float scale = 0.18f * 1.0f;
+  float scale = 0.18f;
 
   public Vector3 GetScale() {
     return new Vector3(scale, scale, scale);                

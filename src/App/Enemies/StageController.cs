@@ -1259,8 +1259,7 @@ isBossStage = false;
    if (player.GetState() == 0)
     {
      SmokeSpawner smoke = new SmokeSpawner();
-        Vector3 pos = player.GetPosition();
-        smoke.SetOrigin(pos);
+        smoke.SetOrigin(player.GetPosition());
         smoke.Initialize(smokeObject);
         smokes.Add(smoke);
         sePlayerBomb.Play();

@@ -36,8 +36,7 @@ class StageManager : StateMachine {
     shadowObject = GameObject.Find("KageObj");
     // The shadow template is hidden; each actor makes its own copy.
     shadowObject.SetActiveRecursively(false);
-    GameObject obj = GameObject.Find("PlayerObj");
-    player.Initialize(obj, shadowObject);
+    player.Initialize(GameObject.Find("PlayerObj"), shadowObject);
     // Tick calls StateCycle directly, so this state number is never sent through the player's own
     // Tick.
     player.SetState(PlayerController.CycleState);
