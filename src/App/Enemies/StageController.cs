@@ -5,14 +5,14 @@ namespace App.Enemies
 {
 class StageController : StateMachine
 {
- public const int PhaseIdle = 0;
- public const int PhaseIntro = 1;
- public const int PhaseZoneOne = 2;
- public const int PhaseZoneTwo = 3;
- public const int PhaseZoneThree = 4;
- public const int PhaseZoneFour = 5;
- public const int PhaseBoss = 6;
- public const int PhaseClear = 7;
+ public const int StateIdle = 0;
+ public const int StateIntro = 1;
+ public const int StateGameOver = 2;
+ public const int StateOpening = 3;
+ public const int StatePlay = 4;
+ public const int StateCleared = 5;
+ public const int StateExit = 6;
+ public const int StateDefeat = 7;
  bool isBossStage = false;
  int frameCounter = 0;
  private int clearDelay = 120;
@@ -688,9 +688,9 @@ class StageController : StateMachine
     GameObject mainCamera = GameObject.Find("Main Camera");
     mainCamera.camera.backgroundColor = Color.black;
 
-    // State 3 runs StepZoneTwo on the first tick, which begins fade 2 and then moves on to
-    // PhaseZoneThree (4) when the fade finishes, so play runs in state 4.
-    SetState(3);
+    // StepOpening runs on the first tick: it begins fade 2 and moves on to StatePlay when the
+    // fade finishes.
+    SetState(StateOpening);
     // gateCount counts gates reached from the start, and CheckGates picks the area to load from
     // it, so it must be reset along with the tiles.
     gateCount = 0;
@@ -1186,36 +1186,36 @@ isBossStage = false;
 
    switch(GetState())
     {
-     case (PhaseIdle):
+     case (StateIdle):
       StepIdle();
       break;
 
-     case (PhaseIntro):
+     case (StateIntro):
       StepIntro();
       break;
 
-     case (PhaseZoneOne):
-      StepZoneOne();
+     case (StateGameOver):
+      StepGameOver();
       break;
 
-     case (PhaseZoneTwo):
-      StepZoneTwo(input);
+     case (StateOpening):
+      StepOpening(input);
       break;
 
-     case (PhaseZoneThree):
-      StepZoneThree(input);
+     case (StatePlay):
+      StepPlay(input);
       break;
 
-     case (PhaseZoneFour):
-      StepZoneFour();
+     case (StateCleared):
+      StepCleared();
       break;
 
-     case (PhaseBoss):
-      StepBoss();
+     case (StateExit):
+      StepExit();
       break;
 
-     case (PhaseClear):
-      StepClear();
+     case (StateDefeat):
+      StepDefeat();
       break;
 
     }
@@ -1252,9 +1252,8 @@ isBossStage = false;
 
     player.Tick(input);
 
-  // State 4 is PhaseZoneThree, the state set at load; a player reaching state 0 there spawns the
-  // death smoke and moves to PhaseClear (7).
-  if (GetState() == 4)
+  // A player reaching state 0 during play spawns the death smoke and moves to StateDefeat.
+  if (GetState() == StatePlay)
   {
    if (player.GetState() == 0)
     {
@@ -1263,9 +1262,9 @@ isBossStage = false;
         smoke.Initialize(smokeObject);
         smokes.Add(smoke);
         sePlayerBomb.Play();
-        // PhaseClear starts a 120-tick wait and then a 120-tick fade before going to PhaseZoneOne,
+        // StateDefeat starts a 120-tick wait and then a 120-tick fade before going to StateGameOver,
         // which stops the music.
-        SetState(7);
+        SetState(StateDefeat);
     }
   }
 
@@ -1352,14 +1351,14 @@ isBossStage = false;
 
       seTurretBomb.Play();
 
-      // The boss stage switches to phase 5 (PhaseZoneFour) after the boss dies; that phase runs
-      // the clear countdown, not the fourth area.
+      // The boss stage switches to StateCleared after the boss dies, which runs the clear
+      // countdown.
       if (isBossStage)
        {
-        // StepZoneFour is called right away so its phase-0 setup (counter reset) happens in the
+        // StepCleared is called right away so its phase-0 setup (counter reset) happens in the
         // same frame the boss is removed.
-        SetState(PhaseZoneFour);
-        StepZoneFour();
+        SetState(StateCleared);
+        StepCleared();
        }
      }
    }
@@ -1496,7 +1495,7 @@ isBossStage = false;
 
 
 
-  void StepZoneOne()
+  void StepGameOver()
   {
   if (Phase == 0)
     {
@@ -1513,7 +1512,7 @@ isBossStage = false;
 
 
 
-  void StepZoneTwo(InputReader input)
+  void StepOpening(InputReader input)
   {
   if (Phase == 0)
     {
@@ -1524,8 +1523,8 @@ isBossStage = false;
     {
       if (fade.GetState() == 0)
        {
-        SetState(PhaseZoneThree);
-        StepZoneThree(input);
+        SetState(StatePlay);
+        StepPlay(input);
      }
    }
   }
@@ -1533,7 +1532,7 @@ isBossStage = false;
 
 
 
-  void StepZoneThree(InputReader input)
+  void StepPlay(InputReader input)
   {
   if (Phase == 0)
     {
@@ -1546,7 +1545,7 @@ isBossStage = false;
 
 
 
-  void StepZoneFour()
+  void StepCleared()
   {
   if (Phase == 0)
     {
@@ -1576,17 +1575,15 @@ isBossStage = false;
 
      if (frameCounter == exitDelay)
       {
-       // Phase 6 (PhaseBoss) is used here as the fade-out step after the clear, not for the boss
-       // fight itself.
-       SetState(PhaseBoss);
-       StepBoss();
+       SetState(StateExit);
+       StepExit();
     }
    }
   }
 
 
 
-  void StepBoss()
+  void StepExit()
   {
   if (Phase == 0)
     {
@@ -1598,9 +1595,9 @@ isBossStage = false;
     {
       if (fade.GetState() == 1)
        {
-        // After the fade reports state 1 the controller drops to PhaseIdle, which stops all three
+        // After the fade reports state 1 the controller drops to StateIdle, which stops all three
         // music tracks and then waits.
-        SetState(PhaseIdle);
+        SetState(StateIdle);
         StepIdle();
      }
    }
@@ -1609,7 +1606,7 @@ isBossStage = false;
 
 
 
-  void StepClear()
+  void StepDefeat()
   {
   if (Phase == 0)
     {
@@ -1623,7 +1620,7 @@ isBossStage = false;
     {
      frameCounter ++;
 
-     // The fade begins 120 ticks after entering PhaseClear and lasts 120 ticks, so
+     // The fade begins 120 ticks after entering StateDefeat and lasts 120 ticks, so
      // the switch happens about 240 ticks later.
      if (frameCounter == 120)
       {
@@ -1632,8 +1629,8 @@ isBossStage = false;
 
      if (fade.GetState() == 1)
       {
-       SetState(PhaseZoneOne);
-       StepZoneOne();
+       SetState(StateGameOver);
+       StepGameOver();
      }
    }
    }
