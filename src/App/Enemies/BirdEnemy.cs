@@ -10,9 +10,9 @@ internal class BirdEnemy : StateMachine {
 	public const int ModeTati = 0;
 	public const int ModeIdo = 1;
 	public const int ModeAttack = 2;
-	public const int ModeHit = 3;
-	public const int ModeNeru = 4;
-	public const int ModeFall = 5;
+	public const int ModeDive = 3;
+	public const int ModeHit = 4;
+	public const int ModeStand = 5;
 	private int frameCount;
 	public Vector3 position;
 	public Vector3 forward;
@@ -27,11 +27,7 @@ internal class BirdEnemy : StateMachine {
 	public float scale = 1.5f;
 	public float fallGravity = -0.1f;
 	public float walkSpeed = 0.5f;
-	/// <summary>
-	/// Used as a height, not a speed: the walk and attack enter steps set position.y to this value
-	/// directly.
-	/// </summary>
-	public float jumpForce = 30f;
+	public float flyHeight = 30f;
 	public float attackGravity = -0.06f;
 	/// <summary>
 	/// Lowest height the bird sinks to in the hit state.
@@ -148,7 +144,7 @@ internal class BirdEnemy : StateMachine {
 		forward.z = 0f;
 	}
 	/// <summary>
-	/// ModeFall has no case here, so a bird set to it does nothing per frame.
+	/// ModeStand has no case here, so a bird set to it does nothing per frame.
 	/// </summary>
 	public void UpdateState () {
 		switch (GetState()) {
@@ -161,11 +157,11 @@ internal class BirdEnemy : StateMachine {
 		case ModeAttack:
 			UpdateStateAttack ();
 			break;
+		case ModeDive:
+			UpdateStateDive ();
+			break;
 		case ModeHit:
 			UpdateStateHit ();
-			break;
-		case ModeNeru:
-			UpdateStateNeru ();
 			break;
 		}
 	}
@@ -198,7 +194,7 @@ internal class BirdEnemy : StateMachine {
 			offset = new Vector3(0f, 0f, 0f);
 			frameCount = 0;
 			// Snaps straight to flying height on entry; the walk update does not move the bird.
-			position.y = jumpForce;
+			position.y = flyHeight;
 			AdvancePhase();
 		}else if (Phase == PhaseUpdate) {
 			frameCount ++;
@@ -213,7 +209,7 @@ internal class BirdEnemy : StateMachine {
 			offset = new Vector3(0f, 0f, 0f);
 			frameCount = 0;
 			// Snaps to flying height and moves horizontally at walkSpeed, not attackSpeed.
-			position.y = jumpForce;
+			position.y = flyHeight;
 			velocity.x = walkSpeed * forward.x;
 			velocity.z = walkSpeed * forward.z;
 			attackSound.Play ();
@@ -230,7 +226,7 @@ internal class BirdEnemy : StateMachine {
 	/// Uses the attack animation and attackSpeed, descending under attackGravity until held at
 	/// attackFloor; it never leaves this state by itself.
 	/// </summary>
-	public void UpdateStateHit () {
+	public void UpdateStateDive () {
 		if (Phase == PhaseEnter) {
 			model.animation.Play("atk");
 			offset = new Vector3(0f, 0f, 0f);
@@ -251,7 +247,7 @@ internal class BirdEnemy : StateMachine {
 	/// Knockback along targetDirection; after dashFrames + 1 updates it switches to standing at
 	/// once.
 	/// </summary>
-	public void UpdateStateNeru () {
+	public void UpdateStateHit () {
 		if (Phase == PhaseEnter) {
 			model.animation.Play("dame");
 			offset = new Vector3(0f, 0f, 0f);

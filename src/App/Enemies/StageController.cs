@@ -174,7 +174,7 @@ class StageController : StateMachine
    if (distance < bird.GetChaseRange() && bird.GetState() == 2)
     {
      bird.SetState(3);
-     bird.UpdateStateHit();
+     bird.UpdateStateDive();
     }
   }
 
@@ -298,7 +298,7 @@ class StageController : StateMachine
             orb.SetState(0);
             orb.StateIdle();
             birds[j].SetState(4);
-            birds[j].UpdateStateNeru();
+            birds[j].UpdateStateHit();
 
             SparkSpawner spark = new SparkSpawner();
             spark.SetOrigin(orb.GetPosition());
