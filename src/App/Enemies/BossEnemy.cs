@@ -12,28 +12,15 @@ internal class BossEnemy : StateMachine {
 	public const int StateRise = 1;
 	public const int StateCharge = 2;
 	public const int StateFall = 3;
-	public const int StateDash = 4;
+	public const int StateDown = 4;
 	public const int StateSlam = 5;
-	public const int StateRecover = 6;
+	public const int StateHover = 6;
 	public const int StateDrop = 7;
-	public const int StateSpin = 8;
+	public const int StatePress = 8;
 	public const int StateLand = 9;
-	public const int StateRoar = 10;
+	public const int StateGetUp = 10;
 	public const int StateWait = 11;
 	public const int StateEnd = 12;
-	/// <summary>
-	/// The Mode constants share numeric values with the State constants, and SetState and GetState
-	/// are also called with Mode values.
-	/// </summary>
-	public const int ModeSingle = 0;
-	public const int ModeDouble = 1;
-	public const int ModeCalm = 0;
-	public const int ModeAlert = 1;
-	public const int ModeAngry = 2;
-	public const int ModeRage = 3;
-	public const int ModeFrenzy = 4;
-	public const int ModeWeak = 5;
-	public const int ModeDown = 6;
 	private int frameCount;
 	public Vector3 position;
 	public Vector3 forward;
@@ -68,13 +55,13 @@ internal class BossEnemy : StateMachine {
 	public float dropForce = 2f;
 	public float dropSpeed = 1f;
 	public float dropGravity = -0.05f;
-	public int roarFrames = 60;
+	public int getUpFrames = 60;
 	public float chaseJump = 1f;
 	public float chaseSpeed = 0.5f;
 	public float chaseGravity = -0.05f;
 	public int slamFrames = 30;
 	public int downFrames = 30;
-	public float spinGravity = -1f;
+	public float slamGravity = -1f;
 	public int waitFrames = 60;
 	public float shadowWidth = 9f;
 	public float effectHeight = 10f;
@@ -198,7 +185,7 @@ internal class BossEnemy : StateMachine {
 		prsSound = GameObject.Find ("Se_tc_prs").GetComponent<AudioSource> ();
 		prsIdoSound = GameObject.Find ("Se_tc_prsido").GetComponent<AudioSource> ();
 		downSound = GameObject.Find ("Se_p_down").GetComponent<AudioSource> ();
-		// Starts in StateDrop, so the boss falls from its start height before spinning.
+		// Starts in StateDrop, so the boss falls from its start height before the press.
 		SetState (StateDrop);
 		position.x = 0f;
 		position.y = 0f;
@@ -226,26 +213,26 @@ internal class BossEnemy : StateMachine {
 		case StateFall:
 			UpdateStateFall ();
 			break;
-		case StateDash:
-			UpdateStateDash ();
+		case StateDown:
+			UpdateStateDown ();
 			break;
 		case StateSlam:
 			UpdateStateSlam ();
 			break;
-		case StateRecover:
-			UpdateStateRecover ();
+		case StateHover:
+			UpdateStateHover ();
 			break;
 		case StateDrop:
 			UpdateStateDrop ();
 			break;
-		case StateSpin:
-			UpdateStateSpin ();
+		case StatePress:
+			UpdateStatePress ();
 			break;
 		case StateLand:
 			UpdateStateLand ();
 			break;
-		case StateRoar:
-			UpdateStateRoar ();
+		case StateGetUp:
+			UpdateStateGetUp ();
 			break;
 		case StateWait:
 			UpdateStateWait ();
@@ -273,39 +260,37 @@ internal class BossEnemy : StateMachine {
 	}
 	public void ApplyTransforms () {
 		// States with no branch here keep whichever pose was shown last.
-		if (GetState () == StateDash) {
+		if (GetState () == StateDown) {
 			ShowBossPart(3);
 		}
 		if (GetState () == StateSlam) {
 			ShowBossPart(0);
 		}
-		if (GetState () == StateRecover) {
+		if (GetState () == StateHover) {
 			ShowBossPart(0);
 		}
 		if (GetState () == StateDrop) {
 			ShowBossPart(0);
 		}
-		if (GetState () == StateSpin) {
+		if (GetState () == StatePress) {
 			ShowBossPart(5);
 		}
 		if (GetState () == StateLand) {
 			ShowBossPart(2);
 		}
-		if (GetState () == StateRoar) {
+		if (GetState () == StateGetUp) {
 			ShowBossPart(2);
 		}
 		if (GetState () == StateWait) {
 			ShowBossPart(0);
 		}
-		// ModeAngry equals StateCharge, so this branch shows the attack pose while charging.
-		if (GetState () == ModeAngry) {
+		if (GetState () == StateCharge) {
 			ShowBossPart(4);
 		}
-		// ModeRage equals StateFall, and ModeAlert below equals StateRise.
-		if (GetState () == ModeRage) {
+		if (GetState () == StateFall) {
 			ShowBossPart(2);
 		}
-		if (GetState () == ModeAlert) {
+		if (GetState () == StateRise) {
 			ShowBossPart(1);
 		}
 		if (GetState () == StateEnd) {
@@ -316,7 +301,7 @@ internal class BossEnemy : StateMachine {
 		body.transform.LookAt(GetPosition () + GetForward ());
 		// While charging, the shadow stretches to 9 by 15, faces forward and moves 5 units behind
 		// the boss.
-		if (GetState () == ModeAngry) {
+		if (GetState () == StateCharge) {
 			shadow.transform.localScale = GetLargeShadowScale ();
 			
 			shadow.transform.LookAt(GetPosition () + GetForward ());
@@ -389,29 +374,28 @@ internal class BossEnemy : StateMachine {
 			position += velocity;
 			if (position.y < 0f) {
 				position.y = 0f;
-				// At 0 points it settles in the idle state; otherwise ModeFrenzy equals StateDash
-				// and it enters that at once.
+				// At 0 points it settles in the idle state; otherwise it goes down at once.
 				if (hitPoints <= 0) {
-					SetState (ModeCalm);
+					SetState (StateIdle);
 					UpdateStateIdle ();
 				} else {
-				SetState (ModeFrenzy);
-				UpdateStateDash ();
+				SetState (StateDown);
+				UpdateStateDown ();
 				}
 			}
 		}
 	}
-	public void UpdateStateDash () {
+	public void UpdateStateDown () {
 		if (Phase == PhaseEnter) {
 			frameCount = 0;
 			downSound.Play ();
 			AdvancePhase();
 		}else if (Phase == PhaseUpdate) {
 			frameCount++;
-			// Holds for roarFrames + 1 frames, then jumps forward via StateRoar.
-			if(frameCount > roarFrames){
-				SetState (StateRoar);
-				UpdateStateRoar ();
+			// Holds for getUpFrames + 1 frames, then jumps forward via StateGetUp.
+			if(frameCount > getUpFrames){
+				SetState (StateGetUp);
+				UpdateStateGetUp ();
 			}
 		}
 	}
@@ -427,8 +411,8 @@ internal class BossEnemy : StateMachine {
 		}else if (Phase == PhaseUpdate) {
 			frameCount++;
 			if(frameCount > slamFrames){
-				SetState (StateRecover);
-				UpdateStateRecover ();
+				SetState (StateHover);
+				UpdateStateHover ();
 			}else {
 				// Maps frameCount 0..slamFrames onto origin..target per axis, so at frame 15 of 30
 				// it sits halfway.
@@ -438,7 +422,7 @@ internal class BossEnemy : StateMachine {
 			}
 		}
 	}
-	public void UpdateStateRecover () {
+	public void UpdateStateHover () {
 		if (Phase == PhaseEnter) {
 			frameCount = 0;
 			AdvancePhase();
@@ -456,17 +440,17 @@ internal class BossEnemy : StateMachine {
 		}else if (Phase == PhaseUpdate) {
 			// Only height changes; velocity is not reset on entry, so earlier vertical speed
 			// carries into the drop.
-			velocity.y +=	spinGravity;
+			velocity.y +=	slamGravity;
 			position.y += velocity.y;
 			if (position.y < 0f) {
 				position.y = 0f;
 				velocity.y = 0f;
-				SetState (StateSpin);
-				UpdateStateSpin ();
+				SetState (StatePress);
+				UpdateStatePress ();
 			}
 		}
 	}
-	public void UpdateStateSpin () {
+	public void UpdateStatePress () {
 		if (Phase == PhaseEnter) {
 			frameCount = 0;
 			prsSound.Play();
@@ -475,8 +459,8 @@ internal class BossEnemy : StateMachine {
 			frameCount++;
 			// Waits waitFrames + 1 frames after landing before jumping.
 			if(frameCount > waitFrames){
-				SetState (StateRoar);
-				UpdateStateRoar ();
+				SetState (StateGetUp);
+				UpdateStateGetUp ();
 			}
 		}
 	}
@@ -486,7 +470,7 @@ internal class BossEnemy : StateMachine {
 		}else if (Phase == PhaseUpdate) {
 		}
 	}
-	public void UpdateStateRoar () {
+	public void UpdateStateGetUp () {
 		if (Phase == PhaseEnter) {
 			velocity.y = chaseJump;
 			velocity.x = chaseSpeed * forward.x;
