@@ -10,8 +10,8 @@ namespace App.Enemies
 	{
 		public const int StateHold = 0;
 		public const int StateShow = 1;
-		public const int StatePulseUp = 2;
-		public const int StatePulseDown = 3;
+		public const int StateFadeToClear = 2;
+		public const int StateFadeToBlack = 3;
 
 		Vector3 position;
 		float alpha;
@@ -38,7 +38,7 @@ namespace App.Enemies
 			fade = root.transform.FindChild("fadepos/fade").gameObject;
 		}
 		/// <summary>
-		/// The fade runs over frames plus one ticks, because each pulse ends only once counter
+		/// The fade runs over frames plus one ticks, because each fade ends only once counter
 		/// exceeds duration.
 		/// </summary>
 		public void Begin(int state, int frames)
@@ -62,11 +62,11 @@ namespace App.Enemies
 			case StateShow:
 				UpdateShow();
 				break;
-			case StatePulseUp:
-				UpdatePulseUp();
+			case StateFadeToClear:
+				UpdateFadeToClear();
 				break;
-			case StatePulseDown:
-				UpdatePulseDown();
+			case StateFadeToBlack:
+				UpdateFadeToBlack();
 				break;
 			}
 		}
@@ -87,7 +87,7 @@ namespace App.Enemies
 			}
 		}
 
-		void UpdatePulseUp()
+		void UpdateFadeToClear()
 		{
 			if (Phase == 0) {
 				alpha = 1f;
@@ -106,7 +106,7 @@ namespace App.Enemies
 			}	
 		}
 
-		void UpdatePulseDown()
+		void UpdateFadeToBlack()
 		{
 			if (Phase == 0) {
 				alpha = 0f;
@@ -116,7 +116,7 @@ namespace App.Enemies
 				alpha = MathUtil.RemapRange(0f, duration, 0f, 1f, counter);
 				counter++;
 				if (counter > duration) {
-					// Show pins alpha at 1, so the screen stays dark after the pulse.
+					// Show pins alpha at 1, so the screen stays dark after the fade.
 					SetState(StateShow);
 					UpdateShow();
 				}

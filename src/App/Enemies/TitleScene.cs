@@ -6,7 +6,7 @@ namespace App.Enemies
         public const int StepStart = 1;
         public const int StepCursorMove = 2;
         public const int StepConfirm = 3;
-        public const int StepFadeOut = 4;
+        public const int StepPlay = 4;
         public const int StepQuit = 5;
 
         private UnityEngine.GameObject titleObject;
@@ -57,7 +57,7 @@ namespace App.Enemies
         /// Every effect ticks before the state dispatch. Drawing waits for Finish, which the caller
         /// runs after it checks for a transition.
         /// </summary>
-        public void UpdateTitle(InputReader x)
+        public void UpdateTitle(InputReader input)
         {
             this.titleMarker.Tick();
             this.axisPointer.Tick();
@@ -70,15 +70,15 @@ namespace App.Enemies
                     RunIdle();
                     break;
                 case StepStart:
-                    RunStart(x);
+                    RunStart(input);
                     break;
                 case StepCursorMove:
-                    RunCursorMove(x);
+                    RunCursorMove(input);
                     break;
                 case StepConfirm:
                     RunConfirm();
                     break;
-                case StepFadeOut:
+                case StepPlay:
                     // Steps 4 and 5 only idle here. ScnTitle reads these step values and leaves
                     // the scene.
                     RunIdle();
@@ -108,7 +108,7 @@ namespace App.Enemies
             }
         }
 
-        private void RunStart(InputReader x)
+        private void RunStart(InputReader input)
         {
             if (Phase == 0)
             {
@@ -124,12 +124,12 @@ namespace App.Enemies
                     SetState(2);
                     // Runs in the same tick as the state change, so cursor setup happens without
                     // losing a frame.
-                    RunCursorMove(x);
+                    RunCursorMove(input);
                 }
             }
         }
 
-        private void RunCursorMove(InputReader x)
+        private void RunCursorMove(InputReader input)
         {
             if (Phase == 0)
             {
@@ -139,7 +139,7 @@ namespace App.Enemies
             else if (Phase == 1)
             {
                 //--- キー入力で軸が移動
-                if (x.IsPressed(x.KeyUp) || x.IsPressed(x.KeyDown))   //up or down
+                if (input.IsPressed(input.KeyUp) || input.IsPressed(input.KeyDown))   //up or down
                 {
                     if (axisPointer.GetState() == 1)
                     {
@@ -153,7 +153,7 @@ namespace App.Enemies
                     }
                 }
 
-                if (x.IsPressed(x.ButtonC))
+                if (input.IsPressed(input.ButtonC))
                 {
                     SetState(3);
                     // RunConfirm runs right away so fade mode 3 starts this tick. The BGM stops
