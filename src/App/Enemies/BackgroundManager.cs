@@ -7,12 +7,12 @@ namespace App.Enemies {
 class BackgroundManager {
   GameObject mapA;
   GameObject mapB;
-  public List<HitBounds> NearTiles = new List<HitBounds>();
+  public List<HitBounds> AreaTiles = new List<HitBounds>();
   public List<HitBounds> ActiveTiles = new List<HitBounds>();
-  public List<HitBounds> FarTiles =	new List<HitBounds>();
-  public void SetMaps(GameObject x, GameObject y) {
-    mapA = x;
-    mapB = y;
+  public List<HitBounds> GateTiles =	new List<HitBounds>();
+  public void SetMaps(GameObject mapA, GameObject mapB) {
+    this.mapA = mapA;
+    this.mapB = mapB;
   }
   public void UpdateTiles() {
     for (int i = 0;i<ActiveTiles.Count;i++) {
@@ -22,48 +22,48 @@ class BackgroundManager {
   /// <summary>
   /// A kabeType of exactly 1 attaches mapA; every other value attaches mapB.
   /// </summary>
-  public void SpawnTile(float x1, float x2, float y, float z, int kabeType) {
-    HitBounds r = new HitBounds();
+  public void SpawnTile(float minX, float maxX, float minZ, float maxZ, int kabeType) {
+    HitBounds tile = new HitBounds();
     if (kabeType == 1) { 
-      r.OnAttach(mapA);
+      tile.OnAttach(mapA);
     } else {
-      r.OnAttach(mapB);
+      tile.OnAttach(mapB);
     }
     // Every tile shares the same last two bounds arguments, 0 and -50.
-    r.SetBounds(x1, x2, y, z, 0, -50.0f);
-    r.SetKind(kabeType);
-    ActiveTiles.Add(r);
+    tile.SetBounds(minX, maxX, minZ, maxZ, 0, -50.0f);
+    tile.SetKind(kabeType);
+    ActiveTiles.Add(tile);
   }
 
   /// <summary>
-  /// Near and far tiles get bounds but no map object and are never reset or drawn here.
+  /// Area and gate tiles get bounds but no map object and are never reset or drawn here.
   /// </summary>
-  public void AddNearTile(float x1, float x2, float y, float z) {
-       HitBounds r = new HitBounds();
-       r.SetBounds(x1, x2, y, z, 0, -50.0f);	
-       NearTiles.Add(r);
+  public void AddAreaTile(float minX, float maxX, float minZ, float maxZ) {
+       HitBounds tile = new HitBounds();
+       tile.SetBounds(minX, maxX, minZ, maxZ, 0, -50.0f);	
+       AreaTiles.Add(tile);
   }
 
-  public void AddFarTile(float x1, float x2, float y, float z) {
-       HitBounds r = new HitBounds();
-       r.SetBounds(x1, x2, y, z, 0, -50.0f);	
-       FarTiles.Add(r);
+  public void AddGateTile(float minX, float maxX, float minZ, float maxZ) {
+       HitBounds tile = new HitBounds();
+       tile.SetBounds(minX, maxX, minZ, maxZ, 0, -50.0f);	
+       GateTiles.Add(tile);
   }
 
-  public void ClearNearTiles() {
-    NearTiles.Clear();
+  public void ClearAreaTiles() {
+    AreaTiles.Clear();
   }
 
-  public void ClearFarTiles() {
-    FarTiles.Clear();
+  public void ClearGateTiles() {
+    GateTiles.Clear();
   }
 
   /// <summary>
-  /// Drawing calls Clear on each active tile, which places its map copy.
+  /// Drawing places each active tile's map copy.
   /// </summary>
   public void DrawTiles() {
     for (int i = 0;i<ActiveTiles.Count;i++) {
-      ActiveTiles[i].Clear();
+      ActiveTiles[i].Draw();
     }
   }
 }

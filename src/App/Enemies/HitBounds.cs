@@ -14,7 +14,7 @@ internal class HitBounds {
 		int kind = 1;
 		GameObject body;
 		/// <summary>
-		/// The tile keeps its own copy of the map object, which Clear draws.
+		/// The tile keeps its own copy of the map object, which Draw places.
 		/// </summary>
 		public void OnAttach (GameObject target) {
 				body = (GameObject)Object.Instantiate (target);
@@ -22,24 +22,21 @@ internal class HitBounds {
 		public void Reset () {
 		}
 
-		/// <summary>
-		/// Argument order is minX, maxX, minZ, maxZ, minY, maxY.
-		/// </summary>
-		public void SetBounds (float x, float y, float z, float u1, float u2, float u3) {
-				minX = x;
-				maxX = y;
-				minZ = z;
-				maxZ = u1;
-				minY = u2;
-				maxY = u3;
+		public void SetBounds (float minX, float maxX, float minZ, float maxZ, float minY, float maxY) {
+				this.minX = minX;
+				this.maxX = maxX;
+				this.minZ = minZ;
+				this.maxZ = maxZ;
+				this.minY = minY;
+				this.maxY = maxY;
 		}
 
 		public int GetKind () {
 				return kind;
 		}
 	
-		public void SetKind (int x) {
-				kind = x;
+		public void SetKind (int kind) {
+				this.kind = kind;
 		}
 		
 		public float GetMinX () {
@@ -62,26 +59,26 @@ internal class HitBounds {
 		/// Sizes are absolute, so swapped min and max still give positive extents.
 		/// </summary>
 		public Vector3 GetSize () {
-				Vector3 x;
-				x.x = System.Math.Abs (maxX - minX);
-				x.y = System.Math.Abs (maxY - minY);
-				x.z = System.Math.Abs (maxZ - minZ);
-				return x;
+				Vector3 size;
+				size.x = System.Math.Abs (maxX - minX);
+				size.y = System.Math.Abs (maxY - minY);
+				size.z = System.Math.Abs (maxZ - minZ);
+				return size;
 		}
 	
 		public Vector3 GetCenter () {
-				Vector3 x;
-				x.x = (maxX + minX) / 2f;
+				Vector3 center;
+				center.x = (maxX + minX) / 2f;
 				// Centre uses the bottom on y, not the midpoint, so the box grows upward from it.
-				x.y = minY;
-				x.z = (maxZ + minZ) / 2f;
-				return x;
+				center.y = minY;
+				center.z = (maxZ + minZ) / 2f;
+				return center;
 		}
 
 		/// <summary>
-		/// The draw step: places the map copy at the centre, scaled to the size.
+		/// Places the map copy at the centre, scaled to the size.
 		/// </summary>
-		public void Clear () {
+		public void Draw () {
 				body.transform.position = GetCenter ();
 				body.transform.localScale = GetSize ();
 		}

@@ -42,8 +42,8 @@ class StageController : StateMachine
  private List<SmokeSpawner> smokes = new List<SmokeSpawner>();
  GameObject smokeObject;
  private BackgroundManager background = new BackgroundManager();
- GameObject mapNearObject;
- GameObject mapFarObject;
+ GameObject mapAObject;
+ GameObject mapBObject;
  private CameraPath cameraPath = new CameraPath();
  private List<SlidingHazard> hazards = new List<SlidingHazard>();
  GameObject hazardObject;
@@ -56,8 +56,8 @@ class StageController : StateMachine
  public AudioSource seClear;
  public AudioSource seGate;
  public AudioSource sePlayerBomb;
- public AudioSource seTankBomb;
- public AudioSource seTurretBomb;
+ public AudioSource sePigBomb;
+ public AudioSource seBossBomb;
  public AudioSource sePlayerShot;
  public AudioSource seTargetHit;
 
@@ -450,30 +450,30 @@ class StageController : StateMachine
 
   void ClampPlayerToArea()
   {
- // Each near tile clamps x and z in turn, so with more than one near tile the player ends inside
+ // Each area tile clamps x and z in turn, so with more than one area tile the player ends inside
  // the last one; the SetArea methods add exactly one.
- for (int m = 0; m < background.NearTiles.Count; m ++)
+ for (int m = 0; m < background.AreaTiles.Count; m ++)
   {
     Vector3 pos = player.GetPosition();
 
-    if (pos.x < background.NearTiles[m].GetMinX())
+    if (pos.x < background.AreaTiles[m].GetMinX())
      {
-      pos.x =  background.NearTiles[m].GetMinX();
+      pos.x =  background.AreaTiles[m].GetMinX();
      }
 
-    if (background.NearTiles[m].GetMaxX() < pos.x)
+    if (background.AreaTiles[m].GetMaxX() < pos.x)
      {
-      pos.x = background.NearTiles[m].GetMaxX();
+      pos.x = background.AreaTiles[m].GetMaxX();
      }
 
-    if (pos.z < background.NearTiles[m].GetMinZ())
+    if (pos.z < background.AreaTiles[m].GetMinZ())
      {
-      pos.z =  background.NearTiles[m].GetMinZ();
+      pos.z =  background.AreaTiles[m].GetMinZ();
      }
 
-    if (background.NearTiles[m].GetMaxZ() < pos.z)
+    if (background.AreaTiles[m].GetMaxZ() < pos.z)
      {
-      pos.z = background.NearTiles[m].GetMaxZ();
+      pos.z = background.AreaTiles[m].GetMaxZ();
      }
 
     player.SetPosition(pos);
@@ -486,14 +486,14 @@ class StageController : StateMachine
 
   void CheckGates()
   {
- for (int m = 0; m < (background.FarTiles.Count); m ++)
+ for (int m = 0; m < (background.GateTiles.Count); m ++)
   {
     Vector3 pos = player.GetPosition();
-    HitBounds area = background.FarTiles[m];
+    HitBounds area = background.GateTiles[m];
 
     if (area.GetMinX() <= pos.x && (pos.x <= area.GetMaxX() && (area.GetMinZ() <= pos.z && pos.z <= area.GetMaxZ())))
      {
-      // The far tile is replaced by the next area's gate (or none after the boss gate) inside each
+      // The gate tile is replaced by the next area's gate (or none after the boss gate) inside each
       // SetArea call, so one contact counts only once.
       gateCount ++;
 
@@ -645,15 +645,15 @@ class StageController : StateMachine
     smokes.Clear();
 
 
-   mapNearObject= GameObject.Find("MapAObj");  
-             mapNearObject.SetActiveRecursively(false);
-   mapFarObject= GameObject.Find("MapBObj");  
-             mapFarObject.SetActiveRecursively(false);
+   mapAObject= GameObject.Find("MapAObj");  
+             mapAObject.SetActiveRecursively(false);
+   mapBObject= GameObject.Find("MapBObj");  
+             mapBObject.SetActiveRecursively(false);
 
-  background.SetMaps(mapNearObject, mapFarObject);
+  background.SetMaps(mapAObject, mapBObject);
 
 
-  // Visual tiles alternate type 1 corridors and type 2 corner squares; the near and far tiles in
+  // Visual tiles alternate type 1 corridors and type 2 corner squares; the area and gate tiles in
   // the SetArea methods reuse these same coordinates.
   background.SpawnTile(0.0f, 1000.0f, 0.0f, 50.0f, 1);
   background.SpawnTile(1000.0f, 1100.0f, 0.0f, 50.0f, 2);
@@ -704,8 +704,8 @@ class StageController : StateMachine
        seClear =  GameObject.Find("Se_clr").GetComponent<AudioSource>();
        seGate = GameObject.Find("Se_gate").GetComponent<AudioSource>();
        sePlayerBomb = GameObject.Find("Se_p_bom").GetComponent<AudioSource>();
-       seTankBomb = GameObject.Find("Se_ta_bom").GetComponent<AudioSource>();
-       seTurretBomb = GameObject.Find("Se_tc_bom").GetComponent<AudioSource>();
+       sePigBomb = GameObject.Find("Se_ta_bom").GetComponent<AudioSource>();
+       seBossBomb = GameObject.Find("Se_tc_bom").GetComponent<AudioSource>();
        sePlayerShot = GameObject.Find("Se_p_shot").GetComponent<AudioSource>();
        seTargetHit = GameObject.Find("Se_t_hit").GetComponent<AudioSource>();
        bgmMain.Play();
@@ -1039,22 +1039,21 @@ isBossStage = false;
 
   void SetAreaStart()
   {
-   background.ClearNearTiles();
-   background.ClearFarTiles();
-   // The near tile bounds where the player may move; the far tile is the gate that loads the next
-   // area.
-   background.AddNearTile(0.0f, 1100.0f, 0.0f, 50.0f);
-   background.AddFarTile(1000.0f, 1100.0f, 0.0f, 50.0f);
+   background.ClearAreaTiles();
+   background.ClearGateTiles();
+   // The area tile bounds where the player may move; the gate tile loads the next area.
+   background.AddAreaTile(0.0f, 1100.0f, 0.0f, 50.0f);
+   background.AddGateTile(1000.0f, 1100.0f, 0.0f, 50.0f);
   }
 
 
 
   void SetAreaOne()
   {
-   background.ClearNearTiles();
-   background.ClearFarTiles();
-   background.AddNearTile(1000.0f, 1100.0f, 0.0f, 1150.0f);
-   background.AddFarTile(1000.0f, 1100.0f, 1050.0f, 1150.0f);
+   background.ClearAreaTiles();
+   background.ClearGateTiles();
+   background.AddAreaTile(1000.0f, 1100.0f, 0.0f, 1150.0f);
+   background.AddGateTile(1000.0f, 1100.0f, 1050.0f, 1150.0f);
 
    // Hazards are added in pairs per gate in SetupHazards, so indices 0..8 must match the order of
    // the Add calls there.
@@ -1069,10 +1068,10 @@ isBossStage = false;
 
   void SetAreaTwo()
   {
-   background.ClearNearTiles();
-   background.ClearFarTiles();
-   background.AddNearTile(1000.0f, 2250.0f, 1050.0f, 1150.0f);
-   background.AddFarTile(2100.0f, 2250.0f, 1050.0f, 1150.0f);
+   background.ClearAreaTiles();
+   background.ClearGateTiles();
+   background.AddAreaTile(1000.0f, 2250.0f, 1050.0f, 1150.0f);
+   background.AddGateTile(2100.0f, 2250.0f, 1050.0f, 1150.0f);
 
    hazards[2].ToggleMode();
       hazards[3].ToggleMode();
@@ -1085,10 +1084,10 @@ isBossStage = false;
 
   void SetAreaThree()
   {
-   background.ClearNearTiles();
-   background.ClearFarTiles();
-   background.AddNearTile(2100.0f, 2250.0f, 1050.0f, 2250.0f);
-   background.AddFarTile(2100.0f, 2250.0f, 2150.0f, 2250.0f);
+   background.ClearAreaTiles();
+   background.ClearGateTiles();
+   background.AddAreaTile(2100.0f, 2250.0f, 1050.0f, 2250.0f);
+   background.AddGateTile(2100.0f, 2250.0f, 2150.0f, 2250.0f);
 
    hazards[4].ToggleMode();
       hazards[5].ToggleMode();
@@ -1101,10 +1100,10 @@ isBossStage = false;
 
   void SetAreaFour()
   {
-   background.ClearNearTiles();
-   background.ClearFarTiles();
-   background.AddNearTile(2100.0f, 3350.0f, 2150.0f, 2250.0f);
-   background.AddFarTile(3250.0f, 3350.0f, 2150.0f, 2250.0f);
+   background.ClearAreaTiles();
+   background.ClearGateTiles();
+   background.AddAreaTile(2100.0f, 3350.0f, 2150.0f, 2250.0f);
+   background.AddGateTile(3250.0f, 3350.0f, 2150.0f, 2250.0f);
 
    hazards[6].ToggleMode();
       hazards[7].ToggleMode();
@@ -1117,10 +1116,10 @@ isBossStage = false;
 
   void SetAreaBoss()
   {
-   background.ClearNearTiles();
-   background.ClearFarTiles();
-   // The boss area adds no far tile, so no further gate can trigger after gate 5.
-   background.AddNearTile(3250.0f, 3550.0f, 2050.0f, 2350.0f);
+   background.ClearAreaTiles();
+   background.ClearGateTiles();
+   // The boss area adds no gate tile, so no further gate can trigger after gate 5.
+   background.AddAreaTile(3250.0f, 3550.0f, 2050.0f, 2350.0f);
 
    hazards[8].ToggleMode();
 
@@ -1305,7 +1304,7 @@ isBossStage = false;
     sparkles.Add(sparkle);
     pigs[i].DestroyObjects();
     pigs.Remove(pigs[i]);
-    seTankBomb.Play();
+    sePigBomb.Play();
    }
   }
 
@@ -1328,7 +1327,7 @@ isBossStage = false;
       birds[i].DestroyObjects();
 
       birds.Remove(birds[i]);
-      seTankBomb.Play();
+      sePigBomb.Play();
      }
    }
 
@@ -1349,7 +1348,7 @@ isBossStage = false;
       bosses[i].DestroyObjects();
       bosses.Remove(bosses[i]);
 
-      seTurretBomb.Play();
+      seBossBomb.Play();
 
       // The boss stage switches to StateCleared after the boss dies, which runs the clear
       // countdown.
