@@ -55,7 +55,7 @@ public class ScnEnd : MonoBehaviour
             this.stageManager.Tick(this.input);
 
             //*** 遷移判定 ***
-            if (stageManager.GetState() == 0)
+            if (stageManager.GetState() == App.Enemies.StageManager.StartState)
             {
                 // The load takes effect later, so Render below still runs for this tick.
                 Application.LoadLevel("Title");    //タイトルへ

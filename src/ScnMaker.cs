@@ -45,7 +45,7 @@ public class ScnMaker : MonoBehaviour
             this.makerFlow.Tick();
 
             //*** 遷移判定 ***
-            if (makerFlow.GetState() == 0)
+            if (makerFlow.GetState() == App.Enemies.MakerFlow.StartState)
             {
                 Application.LoadLevel("Title");    //タイトルへ
             }

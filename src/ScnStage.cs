@@ -55,11 +55,11 @@ public class ScnStage : MonoBehaviour
 	        this.stageController.Tick(this.input);
 
             //*** 遷移判定 ***
-            if (stageController.GetState() == 0)
+            if (stageController.GetState() == App.Enemies.StageController.StateIdle)
             {
                 Application.LoadLevel("End");    //エンドへ
             }
-            else if (stageController.GetState() == 2)
+            else if (stageController.GetState() == App.Enemies.StageController.StateGameOver)
             {
                 Application.LoadLevel("Title");    //タイトルへ
             }

@@ -51,11 +51,11 @@ public class ScnTitle: MonoBehaviour
 			this.titleScene.UpdateTitle(this.input);
 
 			//*** 遷移判定 ***
-			if(titleScene.GetState() == 4)
+			if(titleScene.GetState() == App.Enemies.TitleScene.StepPlay)
 			{
 				Application.LoadLevel("Stage");	//ステージへ
 			}
-			else if(titleScene.GetState() == 5)
+			else if(titleScene.GetState() == App.Enemies.TitleScene.StepQuit)
 			{
 				Application.Quit();		//終了
 			}

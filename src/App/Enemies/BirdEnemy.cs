@@ -132,7 +132,7 @@ internal class BirdEnemy : StateMachine {
 		model = body.transform.FindChild ("enemypos/tori").gameObject;
 		shadow = (GameObject)Object.Instantiate (shadowPrefab);
 		attackSound = GameObject.Find ("Se_tb_atk").GetComponent<AudioSource> ();
-		SetState (1);
+		SetState (ModeIdo);
 		position.x = 0f;
 		position.y = 0f;
 		position.z = 0f;
@@ -261,7 +261,7 @@ internal class BirdEnemy : StateMachine {
 			velocity.y += fallGravity;
 			position += velocity;
 			if (frameCount > dashFrames) {
-				SetState (0);
+				SetState (ModeTati);
 				UpdateStateTati ();
 			}
 		}

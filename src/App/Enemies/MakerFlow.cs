@@ -20,7 +20,7 @@ class MakerFlow : StateMachine {
   public void Setup() {
     fadeObject = GameObject.Find("FadeObj");
     fade.Initialize(fadeObject);
-    fade.Begin(1, 30);
+    fade.Begin(ScreenFade.StateShow, 30);
     logoObject = GameObject.Find("MakerObj");
     logoEffect.SetTarget(logoObject);
     logoEffect.SetState(FlyingEffect.FlyInState);
@@ -61,10 +61,10 @@ class MakerFlow : StateMachine {
 
   void StateIdle() {
     if (Phase == 0) {
-      fade.Begin(2, 30);
+      fade.Begin(ScreenFade.StateFadeToClear, 30);
       AdvancePhase();
     } else if (Phase == 1) {
-      if (fade.GetState() == 0) {
+      if (fade.GetState() == ScreenFade.StateHold) {
         SetState(WaitState);
         StateWait();
       }
@@ -91,10 +91,10 @@ class MakerFlow : StateMachine {
 
   void StateEnd() {
     if (Phase == 0) {
-      fade.Begin(3, 30);
+      fade.Begin(ScreenFade.StateFadeToBlack, 30);
       AdvancePhase();
     } else if (Phase == 1) {
-      if (fade.GetState() == 1) {
+      if (fade.GetState() == ScreenFade.StateShow) {
         SetState(StartState);
         StateStart();
       }

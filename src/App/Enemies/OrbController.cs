@@ -66,7 +66,7 @@ class OrbController : StateMachine {
     rootObject = (GameObject)Object.Instantiate(obj);
     orbObject = rootObject.transform.FindChild("tamapos/tama").gameObject;
     orbObject.animation.Play("rot");
-    SetState(1);
+    SetState(RotateState);
     position = pos;
     direction = direct;
     startPosition = position;

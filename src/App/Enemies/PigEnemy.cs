@@ -124,7 +124,7 @@ internal class PigEnemy : StateMachine {
 		jumpSound = GameObject.Find ("Se_ta_jump").GetComponent<AudioSource> ();
 		// Starts in ModeIdo, so the first UpdateState call sets walking velocity from forward,
 		// which is reset to +X just below.
-		SetState (1);
+		SetState (ModeIdo);
 		position.x = 0f;
 		position.y = 0f;
 		position.z = 0f;
@@ -225,7 +225,7 @@ internal class PigEnemy : StateMachine {
 				if(frameCount >= attackBounces) {
 					// After attackBounces landings (5 by default) it returns to walking;
 					// UpdateStateIdo runs its enter step now, so the walk starts this same frame.
-					SetState(1);
+					SetState(ModeIdo);
 					UpdateStateIdo ();
 					// Cleared after the walk's enter step, which sets only x and z, so no leftover
 					// bounce speed carries into walking.
@@ -254,7 +254,7 @@ internal class PigEnemy : StateMachine {
 			// Ends after dashFrames + 1 updates (21 by default), then switches to standing and
 			// enters it immediately.
 			if (frameCount > dashFrames) {
-				SetState (0);
+				SetState (ModeTati);
 				UpdateStateTati ();
 			}
 		}
@@ -286,7 +286,7 @@ internal class PigEnemy : StateMachine {
 				velocity.y = 0f;
 				// On landing it goes back to walking, which restores horizontal speed from
 				// forward.
-				SetState (1);
+				SetState (ModeIdo);
 				UpdateStateIdo ();
 			}
 		}

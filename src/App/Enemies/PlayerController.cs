@@ -125,8 +125,7 @@ class PlayerController : StateMachine {
     SfxDown = GameObject.Find("Se_p_down").GetComponent<AudioSource>();
     SfxJump = GameObject.Find("Se_p_jump").GetComponent<AudioSource>();
     SfxGetUp = GameObject.Find("Se_p_oki").GetComponent<AudioSource>();
-    // This passes maxHitPoints, 3, as a state number, which is WalkState.
-    SetState(maxHitPoints);
+    SetState(WalkState);
     Position.x = 0.0f;
     Position.y = 0.0f;
     Position.z = 0.0f;
@@ -160,7 +159,7 @@ class PlayerController : StateMachine {
   /// up.
   /// </summary>
   public void Tick(InputReader inp) {
-    if ((GetState() == 1) || (GetState() == 3) || (GetState() == 2)) {
+    if ((GetState() == IdleState) || (GetState() == WalkState) || (GetState() == JumpState)) {
       Vector3 wasd = new Vector3(0, 0, 0);
       if (inp.IsHeld(inp.KeyUp)) {
         wasd.z = 1.0f;
@@ -179,15 +178,15 @@ class PlayerController : StateMachine {
       }
       // A diagonal is normalized, so walking stays at walkSpeed instead of about 1.41 times it.
       wasd = Vector3.Normalize(wasd);
-      if ((GetState() == 1) || (GetState() == 3) || (GetState() == 2)) {
+      if ((GetState() == IdleState) || (GetState() == WalkState) || (GetState() == JumpState)) {
         velocity.x = walkSpeed * wasd.x;
         velocity.z = walkSpeed * wasd.z;
       }
     }
     // A jump can start only from Idle or Walk, on the frame X goes down.
-    if ((GetState() == 1) || (GetState() == 3)) {
+    if ((GetState() == IdleState) || (GetState() == WalkState)) {
       if (inp.IsPressed(inp.ButtonX)) {
-        SetState(2);	// jump
+        SetState(JumpState);	// jump
       }
     }
     // CycleState has no case here; StateCycle is called only from outside.
@@ -249,7 +248,7 @@ class PlayerController : StateMachine {
           (inp.IsHeld(inp.KeyLeft) == true) || 
           (inp.IsHeld(inp.KeyRight) == true)) {
         // Runs the new state at once so walking starts this frame, not the next.
-        SetState(3);
+        SetState(WalkState);
         StateWalk(inp);
       }
     }
@@ -272,7 +271,7 @@ class PlayerController : StateMachine {
           (inp.IsHeld(inp.KeyDown) == false) &&
           (inp.IsHeld(inp.KeyLeft) == false) &&
           (inp.IsHeld(inp.KeyRight) == false)) {
-        SetState(1);
+        SetState(IdleState);
         StateIdle(inp);
       }
     }
@@ -292,7 +291,7 @@ class PlayerController : StateMachine {
       if (Position.y < 0.0f) {
          Position.y = 0.0f;
          velocity.y = 0.0f;
-         SetState(1);
+         SetState(IdleState);
          StateIdle(inp);
       }
     }
@@ -325,7 +324,7 @@ class PlayerController : StateMachine {
           SetState(StandState);
           StateStand();
         } else {
-          SetState(6);	
+          SetState(DownState);	
           StateDown(inp);
         }
       }
@@ -342,7 +341,7 @@ class PlayerController : StateMachine {
     } else if (Phase == 1) {
       frame++;
       if (frame > downFrames) {
-        SetState(7);
+        SetState(GetUpState);
         StateGetUp(inp);
       }
     }
@@ -366,7 +365,7 @@ class PlayerController : StateMachine {
         velocity.y = 0.0f;
         velocity.x = 0.0f;
         velocity.z = 0.0f;
-        SetState(1);
+        SetState(IdleState);
         StateIdle(inp);
       }
     }
@@ -389,7 +388,7 @@ class PlayerController : StateMachine {
         velocity.y = 0.0f;
         velocity.x = 0.0f;
         velocity.z = 0.0f;
-        SetState(6);	
+        SetState(DownState);	
         StateDown(inp);
       }
     }

@@ -142,15 +142,15 @@ class StageController : StateMachine
    
    // Pig state 4 reaches state 5 at detect range and state 1 reaches state 2 at chase range;
    // distance is measured on the ground plane only, with y zeroed.
-   if (distance < pig.GetDetectRange() && pig.GetState() == 4)
+   if (distance < pig.GetDetectRange() && pig.GetState() == PigEnemy.ModeNeru)
     {
-     pig.SetState(5);
+     pig.SetState(PigEnemy.ModeFall);
      pig.UpdateStateFall();
     }
 
-   if (distance < pig.GetChaseRange() && pig.GetState() == 1)
+   if (distance < pig.GetChaseRange() && pig.GetState() == PigEnemy.ModeIdo)
     {
-     pig.SetState(2);
+     pig.SetState(PigEnemy.ModeAttack);
      pig.UpdateStateAttack();
     }
   }
@@ -165,15 +165,15 @@ class StageController : StateMachine
    
    // Both checks run in the same pass, so a bird in state 1 within both ranges can move to state 2
    // and then to state 3 in one frame.
-   if (distance < bird.GetDetectRange() && bird.GetState() == 1)
+   if (distance < bird.GetDetectRange() && bird.GetState() == BirdEnemy.ModeIdo)
     {
-     bird.SetState(2);
+     bird.SetState(BirdEnemy.ModeAttack);
      bird.UpdateStateAttack();
     }
 
-   if (distance < bird.GetChaseRange() && bird.GetState() == 2)
+   if (distance < bird.GetChaseRange() && bird.GetState() == BirdEnemy.ModeAttack)
     {
-     bird.SetState(3);
+     bird.SetState(BirdEnemy.ModeDive);
      bird.UpdateStateDive();
     }
   }
@@ -194,23 +194,23 @@ class StageController : StateMachine
     {
      if (distance < boss.GetChaseRange())
       {
-       if (boss.GetState() == 1 || boss.GetState() == 11)
+       if (boss.GetState() == BossEnemy.StateRise || boss.GetState() == BossEnemy.StateWait)
         {
          boss.SetForward(Vector3.Normalize(offset));
-         boss.SetState(2);
+         boss.SetState(BossEnemy.StateCharge);
          boss.UpdateStateCharge();
         }
       }
      else
       {
-       if (boss.GetState() == 11)
+       if (boss.GetState() == BossEnemy.StateWait)
         {
          boss.SetForward(Vector3.Normalize(offset));
-         boss.SetState(1);
+         boss.SetState(BossEnemy.StateRise);
          boss.UpdateStateRise();
         }
 
-       if (boss.GetState() == 1)
+       if (boss.GetState() == BossEnemy.StateRise)
         {
          boss.SetForward(Vector3.Normalize(offset));
         }
@@ -218,10 +218,10 @@ class StageController : StateMachine
     }
    else
     {
-     if (boss.GetState() == 11)
+     if (boss.GetState() == BossEnemy.StateWait)
       {
        boss.SetSlamTarget(player.GetPosition());
-       boss.SetState(5);
+       boss.SetState(BossEnemy.StateSlam);
        boss.UpdateStateSlam();
       }
     }
@@ -238,11 +238,11 @@ class StageController : StateMachine
   {
     OrbController orb = orbs[i];
 
-    if (orb.GetState() == 1)
+    if (orb.GetState() == OrbController.RotateState)
      {
       for (int j = 0; j < pigs.Count; j ++)
        {
-        if (pigs[j].GetState() == 1 || pigs[j].GetState() == 2 || pigs[j].GetState() == 4 || pigs[j].GetState() == 5)
+        if (pigs[j].GetState() == PigEnemy.ModeIdo || pigs[j].GetState() == PigEnemy.ModeAttack || pigs[j].GetState() == PigEnemy.ModeNeru || pigs[j].GetState() == PigEnemy.ModeFall)
          {
           Vector3 offset = pigs[j].GetEffectPosition() - orb.GetOrbPosition();
           float distance = offset.magnitude;
@@ -262,9 +262,9 @@ class StageController : StateMachine
 
             // The orb is made idle on its first hit, but the loops keep checking it for this frame
             // because they do not break.
-            orb.SetState(0);
+            orb.SetState(OrbController.IdleState);
             orb.StateIdle();
-            pigs[j].SetState(3);
+            pigs[j].SetState(PigEnemy.ModeHit);
             pigs[j].UpdateStateHit();
 
             SparkSpawner spark = new SparkSpawner();
@@ -279,7 +279,7 @@ class StageController : StateMachine
 
          for (int j = 0; j < birds.Count; j ++)
        {
-        if (birds[j].GetState() == 2 || birds[j].GetState() == 3)
+        if (birds[j].GetState() == BirdEnemy.ModeAttack || birds[j].GetState() == BirdEnemy.ModeDive)
          {
           Vector3 offset = birds[j].GetEffectPosition() - orb.GetOrbPosition();
           float distance = offset.magnitude;
@@ -295,9 +295,9 @@ class StageController : StateMachine
          birds[j].SetTargetDirection(orb.GetDirection());
         }
 
-            orb.SetState(0);
+            orb.SetState(OrbController.IdleState);
             orb.StateIdle();
-            birds[j].SetState(4);
+            birds[j].SetState(BirdEnemy.ModeHit);
             birds[j].UpdateStateHit();
 
             SparkSpawner spark = new SparkSpawner();
@@ -312,7 +312,7 @@ class StageController : StateMachine
 
          for (int j = 0; j < bosses.Count; j ++)
        {
-        if (bosses[j].GetState() == 1 || bosses[j].GetState() == 2 || bosses[j].GetState() == 5 || bosses[j].GetState() == 6 || bosses[j].GetState() == 7 || bosses[j].GetState() == 8 || bosses[j].GetState() == 11)
+        if (bosses[j].GetState() == BossEnemy.StateRise || bosses[j].GetState() == BossEnemy.StateCharge || bosses[j].GetState() == BossEnemy.StateSlam || bosses[j].GetState() == BossEnemy.StateHover || bosses[j].GetState() == BossEnemy.StateDrop || bosses[j].GetState() == BossEnemy.StatePress || bosses[j].GetState() == BossEnemy.StateWait)
          {
           Vector3 offset = bosses[j].GetEffectPosition() - orb.GetOrbPosition();
           float distance = offset.magnitude;
@@ -328,9 +328,9 @@ class StageController : StateMachine
          bosses[j].SetTargetDirection(orb.GetDirection());
         }
 
-            orb.SetState(0);
+            orb.SetState(OrbController.IdleState);
             orb.StateIdle();
-            bosses[j].SetState(3);
+            bosses[j].SetState(BossEnemy.StateFall);
             bosses[j].UpdateStateFall();
 
             SparkSpawner spark = new SparkSpawner();
@@ -351,11 +351,11 @@ class StageController : StateMachine
   {
  // Only player states 1 to 3 can be hurt; state 5 set on a hit keeps later overlaps from hurting
  // again until the player leaves it.
- if (player.GetState() == 1 || player.GetState() == 2 || player.GetState() == 3)
+ if (player.GetState() == PlayerController.IdleState || player.GetState() == PlayerController.JumpState || player.GetState() == PlayerController.WalkState)
   {
    for (int i = 0; i < pigs.Count; i ++)
     {
-     if (pigs[i].GetState() == 2)
+     if (pigs[i].GetState() == PigEnemy.ModeAttack)
       {
        Vector3 offset = player.GetMarkerPosition() - pigs[i].GetEffectPosition();
        float distance = offset.magnitude;
@@ -373,7 +373,7 @@ class StageController : StateMachine
          player.SetAttackDirection(pigs[i].GetForward());
         }
       
-         player.SetState(5);
+         player.SetState(PlayerController.HurtState);
          player.StateHurt(input);
 
               ShardSpawner shard = new ShardSpawner();
@@ -387,7 +387,7 @@ class StageController : StateMachine
 
       for (int i = 0; i < birds.Count; i ++)
     {
-     if (birds[i].GetState() == 3)
+     if (birds[i].GetState() == BirdEnemy.ModeDive)
       {
        Vector3 offset = player.GetMarkerPosition() - birds[i].GetEffectPosition();
        float distance = offset.magnitude;
@@ -403,7 +403,7 @@ class StageController : StateMachine
          player.SetAttackDirection(birds[i].GetForward());
         }
       
-         player.SetState(5);
+         player.SetState(PlayerController.HurtState);
          player.StateHurt(input);
 
               ShardSpawner shard = new ShardSpawner();
@@ -417,7 +417,7 @@ class StageController : StateMachine
 
       for (int i = 0; i < bosses.Count; i ++)
     {
-     if (bosses[i].GetState() == 2 || bosses[i].GetState() == 6 || bosses[i].GetState() == 7 || bosses[i].GetState() == 8)
+     if (bosses[i].GetState() == BossEnemy.StateCharge || bosses[i].GetState() == BossEnemy.StateHover || bosses[i].GetState() == BossEnemy.StateDrop || bosses[i].GetState() == BossEnemy.StatePress)
       {
        Vector3 offset = player.GetMarkerPosition() - bosses[i].GetEffectPosition();
        float distance = offset.magnitude;
@@ -433,7 +433,7 @@ class StageController : StateMachine
          player.SetAttackDirection(bosses[i].GetForward());
         }
       
-         player.SetState(5);
+         player.SetState(PlayerController.HurtState);
          player.StateHurt(input);
 
               ShardSpawner shard = new ShardSpawner();
@@ -567,7 +567,7 @@ class StageController : StateMachine
        fade.Initialize(fadeObject);
        // The stage opens with fade mode 1 over 30 ticks; later code starts modes 2 and 3 with the
        // same call.
-       fade.Begin(1, 30);
+       fade.Begin(ScreenFade.StateShow, 30);
 
        shadowObject = GameObject.Find("KageObj");  
        // Template objects are hidden after lookup; spawned copies are built from them, so each
@@ -1060,7 +1060,7 @@ isBossStage = false;
    hazards[0].ToggleMode();
       hazards[1].ToggleMode();
 
-      cameraPath.SetState(3);
+      cameraPath.SetState(CameraPath.ModeBlend);
       cameraPath.Tick();
   }
 
@@ -1076,7 +1076,7 @@ isBossStage = false;
    hazards[2].ToggleMode();
       hazards[3].ToggleMode();
 
-      cameraPath.SetState(4);
+      cameraPath.SetState(CameraPath.ModeBlendAlt);
       cameraPath.Tick();
   }
 
@@ -1092,7 +1092,7 @@ isBossStage = false;
    hazards[4].ToggleMode();
       hazards[5].ToggleMode();
 
-      cameraPath.SetState(3);
+      cameraPath.SetState(CameraPath.ModeBlend);
       cameraPath.Tick();
   }
 
@@ -1108,7 +1108,7 @@ isBossStage = false;
    hazards[6].ToggleMode();
       hazards[7].ToggleMode();
 
-      cameraPath.SetState(4);
+      cameraPath.SetState(CameraPath.ModeBlendAlt);
       cameraPath.Tick();
   }
 
@@ -1123,7 +1123,7 @@ isBossStage = false;
 
    hazards[8].ToggleMode();
 
-      cameraPath.SetState(6);
+      cameraPath.SetState(CameraPath.ModeSideBlendAlt);
       cameraPath.Tick();   isBossStage=true;
 
   }
@@ -1226,11 +1226,11 @@ isBossStage = false;
   {
  // Firing is allowed only in the same player states that can be hurt; state 4 blocks the next shot
  // until the player leaves it.
- if (player.GetState() == 1 || player.GetState() == 3 || player.GetState() == 2)
+ if (player.GetState() == PlayerController.IdleState || player.GetState() == PlayerController.WalkState || player.GetState() == PlayerController.JumpState)
 {
    if (input.IsPressed(input.ButtonC)==true)
    {
-    player.SetState(4);
+    player.SetState(PlayerController.ShootState);
     OrbController orb = new OrbController();
 
         Vector3 spawnPos = player.Position;
@@ -1254,7 +1254,7 @@ isBossStage = false;
   // A player reaching state 0 during play spawns the death smoke and moves to StateDefeat.
   if (GetState() == StatePlay)
   {
-   if (player.GetState() == 0)
+   if (player.GetState() == PlayerController.StandState)
     {
      SmokeSpawner smoke = new SmokeSpawner();
         smoke.SetOrigin(player.GetPosition());
@@ -1278,7 +1278,7 @@ isBossStage = false;
    // Removal runs backwards so that deleting an item does not skip the one after it.
    for (int i = orbs.Count - 1; 0 <= i; i --)
     {
-    if (orbs[i].GetState() == 0)
+    if (orbs[i].GetState() == OrbController.IdleState)
      {
       orbs[i].Release();
 
@@ -1294,7 +1294,7 @@ isBossStage = false;
 
   for (int i = pigs.Count - 1; 0 <= i; i --)
   {
-   if (pigs[i].GetState() == 0)
+   if (pigs[i].GetState() == PigEnemy.ModeTati)
    {
     SparkleSpawner sparkle = new SparkleSpawner();
 
@@ -1317,7 +1317,7 @@ isBossStage = false;
 
    for (int i = birds.Count - 1; 0 <= i; i --)
     {
-    if (birds[i].GetState() == 0)
+    if (birds[i].GetState() == BirdEnemy.ModeTati)
      {
       SparkleSpawner sparkle = new SparkleSpawner();
 
@@ -1338,7 +1338,7 @@ isBossStage = false;
 
    for (int i = bosses.Count - 1; 0 <= i; i --)
     {
-    if (bosses[i].GetState() == 0)
+    if (bosses[i].GetState() == BossEnemy.StateIdle)
      {
          PuffSpawner puff = new PuffSpawner();
 
@@ -1370,7 +1370,7 @@ isBossStage = false;
 
    for (int i = sparkles.Count - 1; 0 <= i; i --)
     {
-     if (sparkles[i].GetState() == 0)
+     if (sparkles[i].GetState() == SparkleSpawner.StateIdle)
       {
        sparkles[i].DestroyAll();
 
@@ -1388,7 +1388,7 @@ isBossStage = false;
 
    for (int i = (puffs.Count - 1); 0 <= i; i --)
     {
-     if (puffs[i].GetState() == 0)
+     if (puffs[i].GetState() == PuffSpawner.StateIdle)
       {
        puffs[i].DestroyAll();
 
@@ -1406,7 +1406,7 @@ isBossStage = false;
 
    for (int i = (shards.Count - 1); 0 <= i; i --)
     {
-     if (shards[i].GetState() == 0)
+     if (shards[i].GetState() == ShardSpawner.StateIdle)
       {
         shards[i].DestroyAll();
 
@@ -1423,7 +1423,7 @@ isBossStage = false;
 
    for (int i = (smokes.Count - 1); 0 <= i; i --)
     {
-     if (smokes[i].GetState() == 0)
+     if (smokes[i].GetState() == SmokeSpawner.StateIdle)
       {
        smokes[i].DestroyAll();
        smokes.Remove(smokes[i]);
@@ -1439,7 +1439,7 @@ isBossStage = false;
 
    for (int i = (sparks.Count - 1); 0 <= i; i --)
     {
-     if (sparks[i].GetState() == 0)
+     if (sparks[i].GetState() == SparkSpawner.StateIdle)
       {
        sparks[i].DestroyAll();
        sparks.Remove(sparks[i]);
@@ -1515,12 +1515,12 @@ isBossStage = false;
   {
   if (Phase == 0)
     {
-      fade.Begin(2, 30);
+      fade.Begin(ScreenFade.StateFadeToClear, 30);
       AdvancePhase();
     }
   else if (Phase == 1)
     {
-      if (fade.GetState() == 0)
+      if (fade.GetState() == ScreenFade.StateHold)
        {
         SetState(StatePlay);
         StepPlay(input);
@@ -1560,13 +1560,13 @@ isBossStage = false;
      if (frameCounter == clearDelay)
       {
        bgmBoss.Stop();
-       player.SetState(8);
+       player.SetState(PlayerController.RestState);
        player.StateRest();
 
-       cameraPath.SetState(7);
+       cameraPath.SetState(CameraPath.ModeOrbit);
        cameraPath.UpdateOrbit();
 
-       sign.SetState(1);
+       sign.SetState(SlidingSign.SlideInState);
        sign.StateSlideIn();
 
        seClear.Play();
@@ -1586,13 +1586,13 @@ isBossStage = false;
   {
   if (Phase == 0)
     {
-      fade.Begin(3, 30);
+      fade.Begin(ScreenFade.StateFadeToBlack, 30);
 
       AdvancePhase();
    }
   else if (Phase == 1)
     {
-      if (fade.GetState() == 1)
+      if (fade.GetState() == ScreenFade.StateShow)
        {
         // After the fade reports state 1 the controller drops to StateIdle, which stops all three
         // music tracks and then waits.
@@ -1611,7 +1611,7 @@ isBossStage = false;
     {
      frameCounter = 0;
 
-     fade.SetState(0);
+     fade.SetState(ScreenFade.StateHold);
 
      AdvancePhase();
    }
@@ -1623,10 +1623,10 @@ isBossStage = false;
      // the switch happens about 240 ticks later.
      if (frameCounter == 120)
       {
-        fade.Begin(3, 120);
+        fade.Begin(ScreenFade.StateFadeToBlack, 120);
       }
 
-     if (fade.GetState() == 1)
+     if (fade.GetState() == ScreenFade.StateShow)
       {
        SetState(StateGameOver);
        StepGameOver();

@@ -32,7 +32,7 @@ class StageManager : StateMachine {
     fadeObject = GameObject.Find("FadeObj");
     fade.Initialize(fadeObject);
     // Fade type 1 over 30 ticks; StateIdle starts type 2 once it runs.
-    fade.Begin(1, 30);
+    fade.Begin(ScreenFade.StateShow, 30);
     shadowObject = GameObject.Find("KageObj");
     // The shadow template is hidden; each actor makes its own copy.
     shadowObject.SetActiveRecursively(false);
@@ -49,7 +49,7 @@ class StageManager : StateMachine {
     pig.SetupModels(enemyAObject, shadowObject);
     pigs.Add(pig);
     // The enemy state numbers are only set here; each Tick calls a fixed update method instead.
-    pig.SetState(6);
+    pig.SetState(PigEnemy.ModeStand);
     pig.position = new Vector3(-25.0f, 0.0f, 0.0f);
     pig.forward = new Vector3(-1.0f, 0.0f, 0.0f);
     enemyBObject = GameObject.Find("EnemyBObj");
@@ -58,7 +58,7 @@ class StageManager : StateMachine {
     BirdEnemy bird = new BirdEnemy();
     bird.SetupModels(enemyBObject, shadowObject);
     birds.Add(bird);
-    bird.SetState(5);
+    bird.SetState(BirdEnemy.ModeStand);
     bird.position = new Vector3(10.0f, 20.0f, 0.0f);
     bird.forward = new Vector3(-1.0f, 0.0f, 0.0f);
     enemyCObject = GameObject.Find("EnemyCObj");
@@ -67,7 +67,7 @@ class StageManager : StateMachine {
     BossEnemy boss = new BossEnemy();
     boss.SetupModels(enemyCObject, shadowObject);
     bosses.Add(boss);
-    boss.SetState(12);
+    boss.SetState(BossEnemy.StateEnd);
     boss.position = new Vector3(45.0f, 0.0f, 0.0f);
     boss.forward = new Vector3(-1.0f, 0.0f, 0.0f);
     logoObject = GameObject.Find("MakerObj");
@@ -151,11 +151,11 @@ class StageManager : StateMachine {
 
   void StateIdle(InputReader inp) {
     if (Phase == 0) {
-      fade.Begin(2, 30);
+      fade.Begin(ScreenFade.StateFadeToClear, 30);
       AdvancePhase();
     } else if (Phase == 1) {
       // Waits for the fade to report state 0, taken here as finished.
-      if (fade.GetState() == 0) {
+      if (fade.GetState() == ScreenFade.StateHold) {
         SetState(WaitKeyState);
         StateWaitKey(inp);
       }
@@ -181,11 +181,11 @@ class StageManager : StateMachine {
 
   void StateEnd() {
     if (Phase == 0) {
-      fade.Begin(3, 30);
+      fade.Begin(ScreenFade.StateFadeToBlack, 30);
       AdvancePhase();
     } else if (Phase == 1) {
       // Returning to Start stays there, because StateStart does nothing in Phase 1.
-      if (fade.GetState() == 1) {
+      if (fade.GetState() == ScreenFade.StateShow) {
         SetState(StartState);
         StateStart();
       }

@@ -40,7 +40,7 @@ namespace App.Enemies
             this.fade.Initialize(this.fadeObject);
             // Starts fade mode 1 over 30 ticks and ticks it once here, so the fade state is set
             // before the first Finish call draws it.
-            this.fade.Begin(1, 30);
+            this.fade.Begin(ScreenFade.StateShow, 30);
             this.fade.Tick();
 
             this.bgmSource = UnityEngine.GameObject.Find("BgmTitle").GetComponent<UnityEngine.AudioSource>();
@@ -50,7 +50,7 @@ namespace App.Enemies
 
             //変数の初期化
             //1フレ目にstep = 0らしい
-            SetState(1);
+            SetState(StepStart);
         }
 
         /// <summary>
@@ -114,14 +114,14 @@ namespace App.Enemies
             {
                 // Fade mode 2 replaces the opening fade. The next phase waits until the fade
                 // reports state 0.
-                fade.Begin(2, 30);  //割り込みで
+                fade.Begin(ScreenFade.StateFadeToClear, 30);  //割り込みで
                 AdvancePhase();
             }
             else if (Phase == 1)
             {
-                if (fade.GetState() == 0)  //完全にフェードアウトしたら
+                if (fade.GetState() == ScreenFade.StateHold)  //完全にフェードアウトしたら
                 {
-                    SetState(2);
+                    SetState(StepCursorMove);
                     // Runs in the same tick as the state change, so cursor setup happens without
                     // losing a frame.
                     RunCursorMove(input);
@@ -133,7 +133,7 @@ namespace App.Enemies
         {
             if (Phase == 0)
             {
-                axisPointer.SetState(1);
+                axisPointer.SetState(StagePointer.PositionAState);
                 AdvancePhase();
             }
             else if (Phase == 1)
@@ -141,21 +141,21 @@ namespace App.Enemies
                 //--- キー入力で軸が移動
                 if (input.IsPressed(input.KeyUp) || input.IsPressed(input.KeyDown))   //up or down
                 {
-                    if (axisPointer.GetState() == 1)
+                    if (axisPointer.GetState() == StagePointer.PositionAState)
                     {
-                        axisPointer.SetState(2);
+                        axisPointer.SetState(StagePointer.PositionBState);
                         this.cursorSource.Play();
                     }
                     else
                     {
-                        axisPointer.SetState(1);
+                        axisPointer.SetState(StagePointer.PositionAState);
                         this.cursorSource.Play();
                     }
                 }
 
                 if (input.IsPressed(input.ButtonC))
                 {
-                    SetState(3);
+                    SetState(StepConfirm);
                     // RunConfirm runs right away so fade mode 3 starts this tick. The BGM stops
                     // and the confirm sound plays after that.
                     RunConfirm();
@@ -169,24 +169,24 @@ namespace App.Enemies
         {
             if (Phase == 0)
             {
-                fade.Begin(3, 30);
+                fade.Begin(ScreenFade.StateFadeToBlack, 30);
                 AdvancePhase();
             }
             else if (Phase == 1)
             {
                 // The choice is read only after fade state 1, so the cursor can no longer change
                 // it. Phase 1 of the confirm step never reads input.
-                if (fade.GetState() == 1)    //完全にフェードインしたら
+                if (fade.GetState() == ScreenFade.StateShow)    //完全にフェードインしたら
                 {
                     // Axis state 1 goes to Play (4). Any other state goes to Exit (5).
-                    if (axisPointer.GetState() == 1)
+                    if (axisPointer.GetState() == StagePointer.PositionAState)
                     {
-                        SetState(4);  //プレイへ
+                        SetState(StepPlay);  //プレイへ
                         RunIdle();
                     }
                     else
                     {
-                        SetState(5);  //Exitへ
+                        SetState(StepQuit);  //Exitへ
                         RunIdle();
                     }
                 }
