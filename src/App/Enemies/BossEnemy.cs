@@ -72,14 +72,14 @@ internal class BossEnemy : StateMachine {
 		return lowHealth;
 	}
 
-	public void SetSlamTarget (Vector3 x) {
-		slamTarget = x;
+	public void SetSlamTarget (Vector3 value) {
+		slamTarget = value;
 	}
-	public void SetPosition (Vector3 x) {
-		position = x;
+	public void SetPosition (Vector3 value) {
+		position = value;
 	}
-	public void SetForward (Vector3 x) {
-		forward = x;
+	public void SetForward (Vector3 value) {
+		forward = value;
 	}
 	public GameObject GetShadow () {
 		return shadow;
@@ -99,38 +99,38 @@ internal class BossEnemy : StateMachine {
 	public Vector3 GetForward () {
 		return forward;
 	}
-	public void SetTargetDirection (Vector3 x) {
-		targetDirection = x;
+	public void SetTargetDirection (Vector3 value) {
+		targetDirection = value;
 	}
 	public Vector3 GetScale () {
 		return new Vector3 (scale, scale, scale);
 	}
 	public Vector3 GetShadowPosition () {
-		Vector3 x = GetPosition ();
-		x.y = 0.05f;
-		return x;
+		Vector3 ground = GetPosition ();
+		ground.y = 0.05f;
+		return ground;
 	}
 
 	public Vector3 GetShadowScale () {
-		Vector3 x;
-		x.x = shadowWidth;
-		x.y = 1f;
-		x.z = shadowWidth;
-		return x;
+		Vector3 size;
+		size.x = shadowWidth;
+		size.y = 1f;
+		size.z = shadowWidth;
+		return size;
 	}
 
 	public Vector3 GetGroundPosition () {
-		Vector3 x = GetPosition ();
-		x.y = 0.05f;
-		return x;
+		Vector3 ground = GetPosition ();
+		ground.y = 0.05f;
+		return ground;
 	}
 
 	public Vector3 GetLargeShadowScale () {
-		Vector3 x;
-		x.x = 9f;
-		x.y = 1f;
-		x.z = 15f;
-		return x;
+		Vector3 size;
+		size.x = 9f;
+		size.y = 1f;
+		size.z = 15f;
+		return size;
 	}
 	
 	public float GetEffectOffsetY () {
@@ -138,17 +138,17 @@ internal class BossEnemy : StateMachine {
 	}
 	
 	public Vector3 GetEffectPosition () {
-		Vector3 x = position;
-		x.y += effectHeight;
-		return x;
+		Vector3 above = position;
+		above.y += effectHeight;
+		return above;
 	}
 	
 	public Vector3 GetEffectScale () {
-		Vector3 x;
-		x.x = effectHeight;
-		x.y = effectHeight;
-		x.z = effectHeight;
-		return x;	
+		Vector3 size;
+		size.x = effectHeight;
+		size.y = effectHeight;
+		size.z = effectHeight;
+		return size;	
 	}
 	
 	public float GetDetectRange () {
@@ -245,14 +245,14 @@ internal class BossEnemy : StateMachine {
 		Object.Destroy (effect);
 	}
 	/// <summary>
-	/// Hides all six poses and shows only index x, which must be 0..5, and refreshes the effect
+	/// Hides all six poses and shows only the one at index, 0..5, and refreshes the effect
 	/// transform.
 	/// </summary>
-	public void ShowBossPart (int x) {
+	public void ShowBossPart (int index) {
 		for (int i = 0; i < 6; i++) {
 			parts[i].SetActiveRecursively(false);
 		}
-		parts [x].SetActiveRecursively (true);
+		parts [index].SetActiveRecursively (true);
 		if(effect != null){
 			effect.transform.position = GetEffectPosition ();
 			effect.transform.localScale = GetEffectScale ();

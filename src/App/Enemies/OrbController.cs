@@ -35,40 +35,40 @@ class OrbController : StateMachine {
     return markerSize;
   }
   public Vector3 GetOrbScale() {
-    Vector3 x;
-    x.x = orbScale;
-    x.y = orbScale;
-    x.z = orbScale;
-    return x;
+    Vector3 size;
+    size.x = orbScale;
+    size.y = orbScale;
+    size.z = orbScale;
+    return size;
   }
   public Vector3 GetOrbPosition() {
     return position;
   }
 
   public Vector3 GetMarkerScale() {
-    Vector3 x;
-    x.x = markerSize;
-    x.y = markerSize;
-    x.z = markerSize;
-    return x;
+    Vector3 size;
+    size.x = markerSize;
+    size.y = markerSize;
+    size.z = markerSize;
+    return size;
   }
 
   /// <summary>
   /// The marker exists only when Spawn is used, so ApplyTransform checks it for null.
   /// </summary>
-  public void Spawn(Vector3 pos, Vector3 direct, GameObject obj, GameObject shadow) {
+  public void Spawn(Vector3 pos, Vector3 heading, GameObject obj, GameObject shadow) {
     marker = (GameObject)Object.Instantiate(shadow);
-    Initialize(pos, direct, obj);
+    Initialize(pos, heading, obj);
   }
 
-  public void Initialize(Vector3 pos, Vector3 direct, GameObject obj) {
+  public void Initialize(Vector3 pos, Vector3 heading, GameObject obj) {
     // Each orb makes its own copy of obj, which Release later destroys.
     rootObject = (GameObject)Object.Instantiate(obj);
     orbObject = rootObject.transform.FindChild("tamapos/tama").gameObject;
     orbObject.animation.Play("rot");
     SetState(RotateState);
     position = pos;
-    direction = direct;
+    direction = heading;
     startPosition = position;
   }
 

@@ -42,11 +42,11 @@ internal class PigEnemy : StateMachine {
 	public float effectHeight = 10f;
 	public float detectRange = 120f;
 	public float chaseRange = 50f;
-	public void SetPosition(Vector3 x) {
-		position = x;
+	public void SetPosition(Vector3 value) {
+		position = value;
 	}
-	public void SetForward(Vector3 x) {
-		forward = x;
+	public void SetForward(Vector3 value) {
+		forward = value;
 	}
 	public GameObject GetShadow () {
 		return shadow;
@@ -69,40 +69,40 @@ internal class PigEnemy : StateMachine {
 	public Vector3 GetForward () {
 		return forward;
 	}
-	public void SetTargetDirection (Vector3 x) {
-		targetDirection = x;
+	public void SetTargetDirection (Vector3 value) {
+		targetDirection = value;
 	}
 	public Vector3 GetScale () {
 		return new Vector3 (scale, scale, scale);
 	}
 	public Vector3 GetShadowPosition () {
-		Vector3 x;
-		x.x = position.x;
-		x.y = 0.05f;
-		x.z = position.z;
-		return x;
+		Vector3 ground;
+		ground.x = position.x;
+		ground.y = 0.05f;
+		ground.z = position.z;
+		return ground;
 	}
 	public Vector3 GetShadowScale () {
-		Vector3 x;
-		x.x = shadowWidth;
-		x.y = 1f;
-		x.z = shadowWidth;
-		return x;
+		Vector3 size;
+		size.x = shadowWidth;
+		size.y = 1f;
+		size.z = shadowWidth;
+		return size;
 	}
 	public float GetEffectOffsetY () {
 		return effectHeight;
 	}
 	public Vector3 GetEffectPosition () {
-		Vector3 x = position;
-		x.y += effectHeight;
-		return x;
+		Vector3 above = position;
+		above.y += effectHeight;
+		return above;
 	}
 	public Vector3 GetEffectScale () {
-		Vector3 x;
-		x.x = effectHeight;
-		x.y = effectHeight;
-		x.z = effectHeight;
-		return x;
+		Vector3 size;
+		size.x = effectHeight;
+		size.y = effectHeight;
+		size.z = effectHeight;
+		return size;
 	}
 	public float GetDetectRange () {
 		return detectRange;

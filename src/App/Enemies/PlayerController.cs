@@ -53,8 +53,8 @@ class PlayerController : StateMachine {
   GameObject humanModel;
   GameObject shadow;
   GameObject damageMarker;
-  public void SetPosition(Vector3 x) {
-    Position = x;
+  public void SetPosition(Vector3 value) {
+    Position = value;
   }
   public int GetFrame() {return frame;}
   public Vector3 GetDrawPosition() {return Position + drawOffset;}
@@ -65,50 +65,50 @@ class PlayerController : StateMachine {
   public AudioSource SfxJump;
   public AudioSource SfxGetUp;
 
-  public void SetAttackDirection(Vector3 x) {
-    attackDirection = x;
+  public void SetAttackDirection(Vector3 value) {
+    attackDirection = value;
   }
 
   /// <summary>
   /// The shadow stays on the ground at a small height, whatever the jump height.
   /// </summary>
   public Vector3 GetShadowPosition() {
-    Vector3 x;
-    x.x = Position.x;
-    x.y = 0.05f;
-    x.z = Position.z;
-    return x;
+    Vector3 ground;
+    ground.x = Position.x;
+    ground.y = 0.05f;
+    ground.z = Position.z;
+    return ground;
   }
 
   public Vector3 GetShadowScale() {
-    Vector3 x;
-    x.x = shadowScale;
-    x.y = 1.0f;
-    x.z = shadowScale;
-    return x;
+    Vector3 size;
+    size.x = shadowScale;
+    size.y = 1.0f;
+    size.z = shadowScale;
+    return size;
   }
 
   public float GetMarkerSize() { return markerSize; }
 
   public Vector3 GetMarkerPosition() {
-    Vector3 x = Position;
-    x.y += markerSize;
-    return x;
+    Vector3 above = Position;
+    above.y += markerSize;
+    return above;
   }
 
   public Vector3 GetMarkerScale() {
-    Vector3 x;
-    x.x = markerSize;
-    x.y = markerSize;
-    x.z = markerSize;
-    return x;
+    Vector3 size;
+    size.x = markerSize;
+    size.y = markerSize;
+    size.z = markerSize;
+    return size;
   }
 
   /// <summary>
   /// The damage marker exists only when Spawn is used; ApplyTransform checks it for null.
   /// </summary>
-  public void Spawn(GameObject obj, GameObject shadowSource, GameObject damMak) {
-    damageMarker = (GameObject)Object.Instantiate(damMak);
+  public void Spawn(GameObject obj, GameObject shadowSource, GameObject markerSource) {
+    damageMarker = (GameObject)Object.Instantiate(markerSource);
     Initialize(obj, shadowSource);
   }
 

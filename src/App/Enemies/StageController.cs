@@ -1261,8 +1261,8 @@ isBossStage = false;
         smoke.Initialize(smokeObject);
         smokes.Add(smoke);
         sePlayerBomb.Play();
-        // StateDefeat starts a 120-tick wait and then a 120-tick fade before going to StateGameOver,
-        // which stops the music.
+        // StateDefeat starts a 120-tick wait and then a 120-tick fade before going to
+        // StateGameOver, which stops the music.
         SetState(StateDefeat);
     }
   }
