@@ -8,10 +8,10 @@ internal class SlidingHazard : StateMachine {
 	private const int PhaseEnter = 0;
 	private const int PhaseUpdate = 1;
 	public const int ModeIdle = 0;
-	public const int ModeMoveRight = 1;
-	public const int ModeMoveLeft = 2;
-	public const int ModeDropping = 3;
-	public const int ModeRising = 4;
+	public const int ModeLowered = 1;
+	public const int ModeRaised = 2;
+	public const int ModeRaising = 3;
+	public const int ModeLowering = 4;
 	Vector3 position;
 	Vector3 direction;
 	int frameCount;
@@ -64,10 +64,10 @@ internal class SlidingHazard : StateMachine {
 	/// Only swaps the two move states; other states stay unchanged.
 	/// </summary>
 	public void ToggleMode () {
-		if (GetState () == ModeMoveRight) {
-			SetState(ModeMoveLeft);
-		}else if (GetState () == ModeMoveLeft) {
-			SetState (ModeMoveRight);
+		if (GetState () == ModeLowered) {
+			SetState(ModeRaised);
+		}else if (GetState () == ModeRaised) {
+			SetState (ModeLowered);
 		}
 	}
 	public void UpdateState () {
@@ -75,17 +75,17 @@ internal class SlidingHazard : StateMachine {
 		case ModeIdle:
 			UpdateStateIdle ();
 			break;
-		case ModeMoveRight:
-			UpdateStateMoveRight ();
+		case ModeLowered:
+			UpdateStateLowered ();
 			break;
-		case ModeMoveLeft:
-			UpdateStateMoveLeft ();
+		case ModeRaised:
+			UpdateStateRaised ();
 			break;
-		case ModeDropping:
-			UpdateStateDropping ();
+		case ModeRaising:
+			UpdateStateRaising ();
 			break;
-		case ModeRising:
-			UpdateStateRising ();
+		case ModeLowering:
+			UpdateStateLowering ();
 			break;
 		}
 	}
@@ -95,22 +95,21 @@ internal class SlidingHazard : StateMachine {
 		}else if (Phase == PhaseUpdate) {
 		}
 	}
-	void UpdateStateMoveRight () {
+	void UpdateStateLowered () {
 		if (Phase == PhaseEnter) {
-			// MoveRight holds the wall lowered at -height and MoveLeft holds it raised at 0.
 			position.y =	-height;
 			AdvancePhase();
 		}else if (Phase == PhaseUpdate) {
 		}
 	}
-	void UpdateStateMoveLeft () {
+	void UpdateStateRaised () {
 		if (Phase == PhaseEnter) {
 			position.y =	0f;
 			AdvancePhase();
 		}else if (Phase == PhaseUpdate) {
 		}
 	}
-	void UpdateStateDropping () {
+	void UpdateStateRaising () {
 		if (Phase == PhaseEnter) {
 			frameCount = 0;
 			position.y =	-height;
@@ -121,12 +120,12 @@ internal class SlidingHazard : StateMachine {
 			// before switching.
 			position.y = MathUtil.RemapRange (0f, moveFrames, -height, 0f, frameCount);
 			if (frameCount > moveFrames) {
-				SetState (ModeMoveLeft);
-				UpdateStateMoveLeft();
+				SetState (ModeRaised);
+				UpdateStateRaised();
 			}
 		}
 	}
-	void UpdateStateRising () {
+	void UpdateStateLowering () {
 		if (Phase == PhaseEnter) {
 			frameCount = 0;
 			position.y =	0f;
@@ -135,8 +134,8 @@ internal class SlidingHazard : StateMachine {
 			frameCount ++;
 			position.y = MathUtil.RemapRange (0f, moveFrames, 0f, -height, frameCount);
 			if (frameCount > moveFrames) {
-				SetState (ModeMoveRight);
-				UpdateStateMoveRight();
+				SetState (ModeLowered);
+				UpdateStateLowered();
 			}
 		}
 	}

@@ -1156,19 +1156,19 @@ isBossStage = false;
   {
    // Nine hazards are added here and indexed 0..8 by the SetArea methods; changing their order or
    // count changes which ones toggle at each gate.
-   AddHazardX(1, 1000.0f, 0.0f, 50.0f);
+   AddHazardX(SlidingHazard.ModeLowered, 1000.0f, 0.0f, 50.0f);
 
-   AddHazardZ(2, 55.0f, 1000.0f, 1100.0f);
-   AddHazardX(2, 1105.0f, 1050.0f, 1150.0f);
+   AddHazardZ(SlidingHazard.ModeRaised, 55.0f, 1000.0f, 1100.0f);
+   AddHazardX(SlidingHazard.ModeRaised, 1105.0f, 1050.0f, 1150.0f);
 
-   AddHazardZ(1, 1050.0f, 1000.0f, 1100.0f);
-   AddHazardX(1, 2100.0f, 1050.0f, 1150.0f);
+   AddHazardZ(SlidingHazard.ModeLowered, 1050.0f, 1000.0f, 1100.0f);
+   AddHazardX(SlidingHazard.ModeLowered, 2100.0f, 1050.0f, 1150.0f);
 
-   AddHazardZ(2, 1155.0f, 2100.0f, 2250.0f);
-   AddHazardX(2, 2255.0f, 2150.0f, 2250.0f);
+   AddHazardZ(SlidingHazard.ModeRaised, 1155.0f, 2100.0f, 2250.0f);
+   AddHazardX(SlidingHazard.ModeRaised, 2255.0f, 2150.0f, 2250.0f);
 
-   AddHazardZ(1, 2150.0f, 2100.0f, 2250.0f);
-   AddHazardX(1, 3255.0f, 2150.0f, 2250.0f);
+   AddHazardZ(SlidingHazard.ModeLowered, 2150.0f, 2100.0f, 2250.0f);
+   AddHazardX(SlidingHazard.ModeLowered, 3255.0f, 2150.0f, 2250.0f);
   }
 
 
