@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace App.Enemies{
 /// <summary>
-/// Title-screen bird; flies at a fixed height instead of using gravity while moving.
+/// Bird enemy; flies at a fixed height instead of using gravity while moving.
 /// </summary>
 internal class BirdEnemy : StateMachine {
 	private const int PhaseEnter = 0;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace App.Enemies{
 /// <summary>
-/// Title-screen boss with many frame-driven states; ApplyTransforms picks which pose object is
+/// Boss enemy with many frame-driven states; ApplyTransforms picks which pose object is
 /// visible from the current state.
 /// </summary>
 internal class BossEnemy : StateMachine {

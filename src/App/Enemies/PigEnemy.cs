@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace App.Enemies{
 /// <summary>
-/// Title-screen pig driven one frame at a time; each UpdateState call runs the current mode's enter
+/// Pig enemy driven one frame at a time; each UpdateState call runs the current mode's enter
 /// step once, then its per-frame step on later calls.
 /// </summary>
 internal class PigEnemy : StateMachine {
@@ -242,8 +242,7 @@ internal class PigEnemy : StateMachine {
 			offset = new Vector3(0f, 0f, 0f);
 			frameCount = 0;
 			velocity.y = dashLift;
-			// Knockback follows targetDirection rather than forward, and nothing here clamps y, so
-			// the pig can end below ground.
+			// Knockback follows targetDirection rather than forward.
 			velocity.x = dashSpeed * targetDirection.x;
 			velocity.z = dashSpeed * targetDirection.z;
 			AdvancePhase();
